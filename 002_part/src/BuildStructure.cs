@@ -326,7 +326,7 @@ public class BuildStructure : MonoBehaviour {
 		}
 	}
 	
-	public bool Refuel(bool load)
+	public bool Refuel(bool load = false)
 	{
 		// When load is false, this takes one unit from stock, coal before wood. When load is true,
 		// it only restores the lit state from the saved fuelLevel and takes nothing.
@@ -717,7 +717,7 @@ public class BuildStructure : MonoBehaviour {
 		crafter = null;
 	}
 	
-	public void DeConstruct(bool rebuild)
+	public void DeConstruct(bool rebuild = false)
 	{
 		if(crafter != null)
 			crafter.GetComponent<UnitController>().StopAllWork();

@@ -1599,7 +1599,7 @@ public class ChunkManager : MonoBehaviour {
 	}
 	
 	// For neighbor checks, etc.
-	public int GetBlockAtPosition (Vector3 cPos, Vector3 bPos, Vector3 check, bool blockOnTop) {
+	public int GetBlockAtPosition (Vector3 cPos, Vector3 bPos, Vector3 check = default(Vector3), bool blockOnTop = false) {
 		
 		Vector3 checkChunkPos = cPos;
 		Vector3 checkBlockPos = bPos + check;

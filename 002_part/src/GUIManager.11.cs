@@ -441,7 +441,7 @@ public partial class GUIManager : MonoBehaviour
 				}
 			}
 			if (GUI.Button (new Rect (windowRect.xMin + 16, windowRect.yMin + 70, 180, 24), "Remove Campfire", buttonStyle)) {
-				// The campfire uses the DeConstruct(false) overload without any confirm step,
+				// The campfire calls DeConstruct(false) without any confirm step,
 				// unlike the other structures.
 				structureObj.GetComponent<BuildStructure> ().DeConstruct (false);
 				structureObj = null;

@@ -284,7 +284,7 @@ public partial class GUIManager : MonoBehaviour
         }
     }
 
-    public void AddTextLine(string newLine,Transform linkObject,bool notification)
+    public void AddTextLine(string newLine,Transform linkObject = null,bool notification = false)
     {
          // Text lines are deduplicated only against the last line, so a message can repeat once
          // other lines sit between its copies. Notifications below are checked against the whole

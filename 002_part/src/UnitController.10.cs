@@ -174,7 +174,7 @@ public partial class UnitController : MonoBehaviour
 		}
 	}
 
-	public bool FindPath (Vector3 targetChunk, Vector3 targetBlock, bool useLadder, bool usePartial, bool stickToRoads)
+	public bool FindPath (Vector3 targetChunk, Vector3 targetBlock, bool useLadder, bool usePartial = false, bool stickToRoads = false)
 	{
 		// Pathfinding, build a path of Nodes from currentPos to targetPos
 		if (chunkMgrObj.GetComponent<ChunkManager>().WalkableBlock(targetChunk, targetBlock, Vector3.zero, false, false, false) == -1)

@@ -209,7 +209,7 @@ public partial class UnitController : MonoBehaviour {
 		}
 	}
 	
-	public void AddBubble(string text, bool show) {
+	public void AddBubble(string text, bool show = false) {
 		// Setting the same text again does nothing, which also leaves the display timer alone.
 		if (bubbleText == text) {
 			return;

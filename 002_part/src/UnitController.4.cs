@@ -5,62 +5,7 @@ using System.Collections.Generic;
 /// Worker behaviour for one settler: each method here is called repeatedly and advances work by
 /// Time.deltaTime, so state such as workingPace and craftType carries between calls.
 /// </summary>
-public class UnitController : MonoBehaviour {
-
-	public Transform target;
-
-	public string unitName;
-	public string profession;
-	
-	public string action;
-	
-	public Vector3 currentChunk;
-	public Vector3 currentPosition;
-	
-	public Vector3 workingChunk;
-	public Vector3 workingBlock;
-
-	public Transform worldMgrObj;
-
-	public Transform chunkMgrObj;
-	public Transform terrainMgrObj;
-	public Transform resourceMgrObj;
-	public Transform unitMgrObj;
-	public Transform craftMgrObj;
-	public Transform GUIMgrObj;
-	
-	public Transform workingDesignation;
-	public int designationBlock;
-	
-	public int craftType;
-
-	public float workingPace;
-	public float workPercent;
-	
-	public bool migrant;
-	public bool stump;
-	public bool bush;
-
-	public Vector3[] workArray;
-
-	//hunt & wild
-	public bool huntInRange;
-	public bool enemyInRange;
-
-	public int craftingStage;
-	public int totalCraftStages;
-
-	public int levelHerder;
-	
-	public GameObject weaponR;
-	public GameObject weaponL;
-	
-	public bool shotFired;
-	public float bowRange;
-	
-	public bool[] preferences;
-
-	public List<int> unpathableIndexes = new List<int>();
+public partial class UnitController : MonoBehaviour {
 
 	/// <summary>
 	/// Runs one frame of animal work on workingDesignation, which must be a live WildFauna

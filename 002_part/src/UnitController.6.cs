@@ -11,7 +11,7 @@ public partial class UnitController : MonoBehaviour
 	/// diagonals, skipping the direction already tried. It returns true as soon as one side is
 	/// reached, or immediately if the unit already stands on a neighbour.
 	/// </summary>
-	public bool PathToClosestNeighbor(Vector3 chunk, Vector3 block, bool useClosestPath, bool working)	
+	public bool PathToClosestNeighbor(Vector3 chunk, Vector3 block, bool useClosestPath, bool working = false)	
 	{
 		if(CheckStandingOnNeighbor(chunk, block))
 			return true;

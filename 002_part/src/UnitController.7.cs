@@ -245,7 +245,7 @@ public partial class UnitController : MonoBehaviour {
 		}
 	}
 
-	public void Equip(string slot, Transform item) {	//Rather ridiculous, but better than the previous version, which featured a lot of copypasta.
+	public void Equip(string slot, Transform item = null) {	//Rather ridiculous, but better than the previous version, which featured a lot of copypasta.
 		if (slot == "helm") {
 			// When a slot is filled, the item already in it goes back to the stores as one unit of
 			// its material first, so swapping never loses stock.

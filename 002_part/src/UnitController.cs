@@ -148,7 +148,7 @@ public partial class UnitController : MonoBehaviour
 	public Vector3 lastChunk;
 	public Vector3 lastBlock;
 
-	public List<int> unpathableIndexes;
+	public List<int> unpathableIndexes = new List<int>();
 
 	public string bubbleText;
 	public float bubbleCounter;

@@ -152,13 +152,13 @@ public class mapManager : MonoBehaviour {
 			coastExtractNoise= new CoherentNoise.Generation.Modification.Binarize (continentNoise, 0.4f);
 			coastExtractNoise2= new CoherentNoise.Generation.Modification.Binarize (continentNoise, 0.2f);
 
-			(treeGenerator= new CoherentNoise.Generation.Fractal.PinkNoise(seed*Random.Range(99, 699)) as CoherentNoise.Generation.Fractal.PinkNoise).Frequency= 0.03f;
+			((treeGenerator= new CoherentNoise.Generation.Fractal.PinkNoise(seed*Random.Range(99, 699))) as CoherentNoise.Generation.Fractal.PinkNoise).Frequency= 0.03f;
 			(treeGenerator as CoherentNoise.Generation.Fractal.PinkNoise).Persistence= 0.055f;
 
 			// Shifts tree noise up by 0.1, so more pixels pass the trees > 0 test below.
 			treeGenerator= CoherentNoise.NoiseEx.ScaleShift(treeGenerator, 1f, 0.1f);
 			
-			(riverGenerator= new CoherentNoise.Generation.Fractal.RidgeNoise(seed/2)as CoherentNoise.Generation.Fractal.RidgeNoise).Frequency= 0.01f;
+			((riverGenerator= new CoherentNoise.Generation.Fractal.RidgeNoise(seed/2))as CoherentNoise.Generation.Fractal.RidgeNoise).Frequency= 0.01f;
 			(riverGenerator as CoherentNoise.Generation.Fractal.RidgeNoise).Exponent= 2f;
 			(riverGenerator as CoherentNoise.Generation.Fractal.RidgeNoise).Offset= 0.5f;
 			(riverGenerator as CoherentNoise.Generation.Fractal.RidgeNoise).Gain= 1;
@@ -166,7 +166,7 @@ public class mapManager : MonoBehaviour {
 			// depend on this curve.
 			riverGenerator= CoherentNoise.NoiseEx.Curve(riverGenerator, riverCurve);
 
-			(mineralCopperNoise= new CoherentNoise.Generation.Fractal.PinkNoise(seed*Random.Range(99, 699))
+			((mineralCopperNoise= new CoherentNoise.Generation.Fractal.PinkNoise(seed*Random.Range(99, 699)))
 			 as CoherentNoise.Generation.Fractal.PinkNoise).Frequency= 0.015f;
 			(mineralCopperNoise as CoherentNoise.Generation.Fractal.PinkNoise).OctaveCount= 12;
 			(mineralCopperNoise as CoherentNoise.Generation.Fractal.PinkNoise).Persistence= 0.53f;
@@ -175,37 +175,37 @@ public class mapManager : MonoBehaviour {
 			// below.
 			mineralCopperNoise= CoherentNoise.NoiseEx.ScaleShift(mineralCopperNoise, .5f, 0.5f);
 
-			(mineralIronNoise= new CoherentNoise.Generation.Fractal.PinkNoise(seed*Random.Range(99, 699))
+			((mineralIronNoise= new CoherentNoise.Generation.Fractal.PinkNoise(seed*Random.Range(99, 699)))
 			 as CoherentNoise.Generation.Fractal.PinkNoise).Frequency= 0.015f;
 			(mineralIronNoise as CoherentNoise.Generation.Fractal.PinkNoise).OctaveCount= 12;
 			(mineralIronNoise as CoherentNoise.Generation.Fractal.PinkNoise).Persistence= 0.53f;
 			mineralIronNoise= CoherentNoise.NoiseEx.ScaleShift(mineralIronNoise, .5f, 0.5f);
 
-			(mineralCoalNoise= new CoherentNoise.Generation.Fractal.PinkNoise(seed*Random.Range(99, 699))
+			((mineralCoalNoise= new CoherentNoise.Generation.Fractal.PinkNoise(seed*Random.Range(99, 699)))
 			 as CoherentNoise.Generation.Fractal.PinkNoise).Frequency= 0.015f;
 			(mineralCoalNoise as CoherentNoise.Generation.Fractal.PinkNoise).OctaveCount= 12;
 			(mineralCoalNoise as CoherentNoise.Generation.Fractal.PinkNoise).Persistence= 0.53f;
 			mineralCoalNoise= CoherentNoise.NoiseEx.ScaleShift(mineralCoalNoise, .5f, 0.5f);
 
-			(mineralTinNoise= new CoherentNoise.Generation.Fractal.PinkNoise(seed*Random.Range(99, 699))
+			((mineralTinNoise= new CoherentNoise.Generation.Fractal.PinkNoise(seed*Random.Range(99, 699)))
 			 as CoherentNoise.Generation.Fractal.PinkNoise).Frequency= 0.015f;
 			(mineralTinNoise as CoherentNoise.Generation.Fractal.PinkNoise).OctaveCount= 12;
 			(mineralTinNoise as CoherentNoise.Generation.Fractal.PinkNoise).Persistence= 0.53f;
 			mineralTinNoise= CoherentNoise.NoiseEx.ScaleShift(mineralTinNoise, .5f, 0.5f);
 
-			(animalSheepNoise= new CoherentNoise.Generation.Fractal.PinkNoise(seed*Random.Range(99, 699))
+			((animalSheepNoise= new CoherentNoise.Generation.Fractal.PinkNoise(seed*Random.Range(99, 699)))
 			 as CoherentNoise.Generation.Fractal.PinkNoise).Frequency= 0.01f;
 			(animalSheepNoise as CoherentNoise.Generation.Fractal.PinkNoise).OctaveCount= 12;
 			(animalSheepNoise as CoherentNoise.Generation.Fractal.PinkNoise).Persistence= 0.53f;
 			animalSheepNoise= CoherentNoise.NoiseEx.ScaleShift(animalSheepNoise, .5f, 0.5f);
 
-			(animalChickenNoise= new CoherentNoise.Generation.Fractal.PinkNoise(seed*Random.Range(99, 699))
+			((animalChickenNoise= new CoherentNoise.Generation.Fractal.PinkNoise(seed*Random.Range(99, 699)))
 			 as CoherentNoise.Generation.Fractal.PinkNoise).Frequency= 0.01f;
 			(animalChickenNoise as CoherentNoise.Generation.Fractal.PinkNoise).OctaveCount= 12;
 			(animalChickenNoise as CoherentNoise.Generation.Fractal.PinkNoise).Persistence= 0.53f;
 			animalChickenNoise= CoherentNoise.NoiseEx.ScaleShift(animalChickenNoise, .5f, 0.5f);
 
-			(animalBoarNoise= new CoherentNoise.Generation.Fractal.PinkNoise(seed*Random.Range(99, 699))
+			((animalBoarNoise= new CoherentNoise.Generation.Fractal.PinkNoise(seed*Random.Range(99, 699)))
 			 as CoherentNoise.Generation.Fractal.PinkNoise).Frequency= 0.01f;
 			(animalBoarNoise as CoherentNoise.Generation.Fractal.PinkNoise).OctaveCount= 12;
 			(animalBoarNoise as CoherentNoise.Generation.Fractal.PinkNoise).Persistence= 0.53f;
