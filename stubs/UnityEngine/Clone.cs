@@ -91,7 +91,7 @@ namespace UnityEngine
 			if (t == typeof(string)) return Kind.String;
 			if (typeof(Object).IsAssignableFrom(t)) return Kind.Ref;
 			if (t == typeof(GUIStyle) || t == typeof(AnimationCurve)) return Kind.Plain;
-			if (t.IsClass && !t.IsAbstract && t.IsSerializable && !t.IsGenericType && t.Namespace?.StartsWith("System") != true
+			if (t.IsClass && !t.IsArray && !t.IsAbstract && t.IsSerializable && !t.IsGenericType && t.Namespace?.StartsWith("System") != true
 				&& !typeof(Delegate).IsAssignableFrom(t) && t.Assembly != typeof(Object).Assembly) return Kind.Class;
 			return Kind.None;
 		}

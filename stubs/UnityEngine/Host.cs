@@ -133,7 +133,9 @@ namespace UnityEngine
 		static void Report(Exception e)
 		{
 			if (e is TargetInvocationException && e.InnerException != null) e = e.InnerException;
-			string top = e.StackTrace?.Split('\n')[0].Trim() ?? "";
+			// The first frame in the game's own code, where the fault is.
+			var frames = (e.StackTrace ?? "").Split('\n').Select(l => l.Trim()).ToArray();
+			string top = frames.FirstOrDefault(l => !l.StartsWith("at System.") && !l.StartsWith("at UnityEngine.")) ?? frames[0];
 			Console.Error.WriteLine(e.GetType().Name + ": " + e.Message + " " + top);
 		}
 
