@@ -25,6 +25,17 @@ public static class Play
 		return scene;
 	}
 
+	// A new game taken from the main menu to play, as start/newgame.txt does: a Small map, the
+	// settlement "Town", six settlers around the campfire.
+	public static SceneBuilder NewGame(int seed = 0)
+	{
+		SceneBuilder scene = Scene(seed);
+		foreach (string line in File.ReadAllLines(Path.Combine(AppContext.BaseDirectory, "newgame.txt")))
+			if (!line.StartsWith("screen") && !line.StartsWith("objects"))
+				Program.Do(line);
+		return scene;
+	}
+
 	// Runs start-program commands, one a line.
 	public static void Do(params string[] lines)
 	{
