@@ -116,6 +116,10 @@ public static class Program
 				Host.SetKey(key, false);
 				Host.Frame();
 				break;
+			case "down": // a key held across the next commands (Shift, Alt, Control) until "up"
+			case "up":
+				Host.SetKey(Enum.Parse<KeyCode>(a[0], true), cmd == "down");
+				break;
 			case "type":
 				Host.Type(rest);
 				Host.Frame();
@@ -127,11 +131,20 @@ public static class Program
 			case "screen":
 				foreach (GUIControl c in Host.Controls)
 					Console.WriteLine(c.Kind + " (" + N(c.Rect.x) + ", " + N(c.Rect.y) + ", " + N(c.Rect.width) + ", " + N(c.Rect.height) + ") \"" + c.Text + "\" " + c.State);
+				foreach (GameObject go in Host.SceneObjects) // the GUITexts on screen, drawn outside OnGUI
+					if (go.GetComponent<GUIText>() is GUIText g && g.enabled)
+						Console.WriteLine("GUIText " + go.name + " \"" + g.text + "\"");
 				break;
 			case "objects":
 				foreach (GameObject go in Host.SceneObjects)
 					if (go.tag == rest)
-						Console.WriteLine(go.name + " " + V(go.transform.position) + " screen " + OnScreen(go.transform.position));
+					{
+						string lit = ""; // the intensity of each light it shows
+						foreach (Light l in go.GetComponentsInChildren<Light>())
+							if (l.enabled)
+								lit += " light " + N(l.intensity);
+						Console.WriteLine(go.name + " " + V(go.transform.position) + " screen " + OnScreen(go.transform.position) + lit);
+					}
 				break;
 			case "at":
 				Console.WriteLine(OnScreen(new Vector3(F(a[0]), F(a[1]), F(a[2]))));

@@ -219,18 +219,27 @@ public partial class SceneBuilder
 			go.AddComponent<Animation>(); // open, shut, openloop
 			GameObject hinge = Obj("HingeObject", t);
 			hinge.AddComponent<Door>();
-			Box(hinge, new Vector3(0, 0.1f, 0), new Vector3(0.2f, 0.2f, 0.2f), true);
+			// The leaf: the doorway's width, thin across it, so only a unit in the doorway opens it.
+			Box(hinge, new Vector3(0, 0.1f, 0), new Vector3(0.2f, 0.2f, 0.1f), true);
 		}
 		else if (tag == "Ballista")
 		{
 			go.AddComponent<Animation>(); // fire, loading
 			var b = go.AddComponent<Ballista>();
-			b.barrel = Rend("barrel", t).transform;
-			b.barrel.localPosition = new Vector3(0, 0.3f, 0);
-			// The zone it fires at, ahead of the barrel and turning with it (chosen: 1 wide, 5 long).
+			// The mount turns the barrel's frame as the aim code takes it: the barrel's local x (the
+			// " Horizontal Direction" slider, Ballista.Select) upright and, at rest (z 270), its -right
+			// (where a bolt flies, Ballista.Load) ahead (+z, the crew 3 behind, BuildStructure.cs:486).
+			Transform mount = Obj("mount", t).transform;
+			mount.localPosition = new Vector3(0, 0.3f, 0);
+			mount.localEulerAngles = new Vector3(0, 90, 90);
+			b.barrel = Rend("barrel", mount).transform;
+			b.barrel.localEulerAngles = new Vector3(0, 0, 270);
+			// The zone it fires at, along the bolt's flight and turning with it (chosen: 1 wide, 5
+			// long); layer 8 keeps it out of the click rays, as the pick box (ControlPlayer.cs:154,219).
 			GameObject zone = Rend("trigger", b.barrel);
 			zone.AddComponent<TriggerZone>();
-			Box(zone, new Vector3(0, 0, 3), new Vector3(1, 1, 5), true);
+			zone.layer = 8;
+			Box(zone, new Vector3(-3, 0, 0), new Vector3(5, 1, 1), true);
 			b.trigger = zone.transform;
 			b.highlight = Rend("highlight", t).transform;
 			b.highlight.renderer.enabled = false;
@@ -293,11 +302,13 @@ public partial class SceneBuilder
 				a.SetValue(Parse(type.GetElementType(), parts[i]), i);
 			return a;
 		}
-		if (type == typeof(Vector2))
+		if (type == typeof(Vector2) || type == typeof(Vector3) || type == typeof(Vector4))
 		{
 			float[] n = v.Split(' ').Select(s => float.Parse(s, CultureInfo.InvariantCulture)).ToArray();
-			return new Vector2(n[0], n[1]);
+			return type == typeof(Vector2) ? new Vector2(n[0], n[1]) : type == typeof(Vector3) ? new Vector3(n[0], n[1], n[2]) : (object)new Vector4(n[0], n[1], n[2], n[3]);
 		}
+		if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>))
+			return Activator.CreateInstance(type, Parse(type.GetGenericArguments()[0].MakeArrayType(), v));
 		if (type == typeof(GameObject) || type == typeof(Transform))
 		{
 			if (!templates.TryGetValue(v, out GameObject go))
@@ -327,6 +338,8 @@ public partial class SceneBuilder
 		var bs = go.GetComponent<BuildStructure>();
 		if (bs != null && int.TryParse(key, out int index))
 			bs.resourceObjIndex = index;
+		if (bs != null && bs.givenName == "")
+			bs.givenName = bs.structureName;
 		if ((res != null && res.resourceTypes.Length != res.resourceAmounts.Length)
 			|| (bs != null && bs.resourceTypes.Length != bs.resourceAmounts.Length))
 			throw new FormatException("prefabs.txt: " + kind + " " + key + ": resourceTypes and resourceAmounts differ in length");

@@ -69,10 +69,13 @@ public partial class SceneBuilder
 			TO = terrainMgr.transform, RM = resourceMgr.transform, UM = unitMgr.transform, CP = controller.transform,
 			GM = guiMgr.transform, CR = craftMgr.transform, TM = timeMgr.transform, MM = map.transform, OP = optionsObj.transform;
 
-		// Chunks are 16 x 1 x 16 blocks: one block level a chunk (ChunkManager.cs:9), 48 levels of 0.2 between
-		// StartGame's bedrock (-4.9) and topHeight (4.7). 8 x 48 x 8 chunks until StartGame sizes the world
-		// from mapSize; voxelSize is set again in WorldManager.Start.
-		wm.chunkSizeX = wm.chunkSizeZ = 16;
+		// Chunks are 32 x 1 x 32 blocks: the code wraps block offsets at 32 (DesignManager.ParseRoad,
+		// Designation.GetWorldRoads, BuildStructure.cs:401), a Large world (16 chunks) fills the 512 noise
+		// maps, raids spawn along +-25.6 of a Small one (UnitManager.Invade). One block level a chunk
+		// (ChunkManager.cs:9), 48 levels of 0.2 between StartGame's bedrock (-4.9) and topHeight (4.7).
+		// 8 x 48 x 8 chunks until StartGame sizes the world from mapSize; voxelSize is set again in
+		// WorldManager.Start.
+		wm.chunkSizeX = wm.chunkSizeZ = 32;
 		wm.chunkSizeY = 1;
 		wm.worldSizeX = wm.worldSizeZ = 8;
 		wm.worldSizeY = 48;
@@ -94,9 +97,9 @@ public partial class SceneBuilder
 		bedRock.transform.position = new Vector3(0, 200, 0);
 		wm.bedRock = bedRock.transform;
 
-		// Coast masks are 512 x 512 (Noise.CreateNoiseMaps); rivers where the ridge noise is near its
-		// crest (0.25 at most), sand a little wider.
-		noise.coastal = new[] { Tex(512, 512) };
+		// Coast masks are 512 x 512 (Noise.CreateNoiseMaps), subtracted from the height: a sea along the
+		// map's low-x edge; rivers where the ridge noise is near its crest (0.25 at most), sand a little wider.
+		noise.coastal = new[] { CoastMask() };
 		noise.riverCurve = RiverCurve(0.2f);
 		noise.riverSandCurve = RiverCurve(0.19f);
 		music.dayMusic = Clips();
@@ -109,7 +112,7 @@ public partial class SceneBuilder
 		cm.fullStoneMesh = new Mesh();
 		wat.worldMgrObj = W; wat.chunkMgrObj = CM;
 		dm.chunkMgrObj = CM; dm.resourceMgrObj = RM; dm.worldMgrObj = W; dm.terrainMgrObj = TO;
-		dm.chunkSizeX = dm.chunkSizeZ = 16;
+		dm.chunkSizeX = dm.chunkSizeZ = 32;
 		dm.buildObject = MeshObj("BuildObject", DM).transform;
 		dm.mineObject = MeshObj("MineObject", DM).transform;
 		dm.buildSelector = MeshObj("BuildSelector", DM).transform;
@@ -157,7 +160,7 @@ public partial class SceneBuilder
 		sun.transform.eulerAngles = new Vector3(50, -30, 0);
 		tm.unitMgrObj = UM; tm.GUIMgrObj = GM; tm.resourceMgrObj = RM; tm.worldMgrObj = W;
 		tm.sunLight = tm.sun = sun.transform;
-		tm.lightTexture = Tex(257, 3); // rows fog, ambient, sun, read at x = hour / 24 * 256
+		tm.lightTexture = LightTexture();
 
 		BuildMap(mm, OP, W);
 
@@ -236,11 +239,34 @@ public partial class SceneBuilder
 		mm.mountainGain = 2;
 	}
 
+	// Rows fog, ambient and sun, read at x = hour / 24 * 256: grey from black at midnight to white at noon.
+	static Texture2D LightTexture()
+	{
+		Texture2D t = Tex(257, 3);
+		for (int x = 0; x < 257; x++)
+		{
+			float day = 0.5f - 0.5f * (float)Math.Cos(x / 256.0 * 2 * Math.PI);
+			for (int row = 0; row < 3; row++)
+				t.SetPixel(x, row, new Color(day, day, day, 1));
+		}
+		return t;
+	}
+
 	// 0 below `start`, rising to 0.3 at the ridge crest (0.25): the 0.065 and 0.02 river marks of
 	// mapManager.cs:291,385 fall a little inside the crest, and a river cuts 0.6 into the height map.
 	static AnimationCurve RiverCurve(float start)
 	{
 		return new AnimationCurve(new Keyframe(0, 0), new Keyframe(start, 0), new Keyframe(0.25f, 0.3f));
+	}
+
+	// White at the edge, fading to black 48 pixels in (the land of a Small world is 256 pixels wide).
+	static Texture2D CoastMask()
+	{
+		Texture2D t = Tex(512, 512);
+		for (int x = 0; x < 48; x++)
+			for (int y = 0; y < 512; y++)
+				t.SetPixel(x, y, Color.white * (1 - x / 48f));
+		return t;
 	}
 
 	static Transform MakeTree()
@@ -277,6 +303,7 @@ public partial class SceneBuilder
 		GameObject particles = Obj("ShrubParticles");
 		particles.AddComponent<ParticleSystem>();
 		particles.AddComponent<particleDestroy>();
+		particles.tag = "Particles";
 		shrub.AddComponent<Shrub>().shrubParticles = Template(particles).transform;
 		return Template(shrub).transform;
 	}
@@ -310,6 +337,7 @@ public partial class SceneBuilder
 		box.size = new Vector3(0.2f, 0.2f, 0.2f);
 		var d = go.AddComponent<Designation>();
 		d.growthRate = 10; // a farm tick every 4 s (Designation.cs:148)
+		d.replant = true; // a new farm is seeded only while set (Designation.cs:436); its menu offers "Do Not Reseed"
 		d.debugGizmo = gizmo;
 		Art(d);
 		return Template(go).transform;

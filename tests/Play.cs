@@ -26,7 +26,7 @@ public static class Play
 	}
 
 	// A new game taken from the main menu to play, as start/newgame.txt does: a Small map, the
-	// settlement "Town", six settlers around the campfire.
+	// settlement "New Settlement", six settlers around the campfire.
 	public static SceneBuilder NewGame(int seed = 0)
 	{
 		SceneBuilder scene = Scene(seed);

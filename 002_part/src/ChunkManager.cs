@@ -2803,15 +2803,21 @@ public class ChunkManager : MonoBehaviour {
 			
 			// Get chunk and block based on that world position
 			
-			// First, get the coord of the block that is theoretically there
+			// First, get the coord of the block that is theoretically there: its block in the world,
+			// then its chunk, so that a step landing on a block face falls in one block (two
+			// separate floors can disagree there and index block -1 or chunkSize)
 			
-			destChunkPos.x = Mathf.Floor(myPos.x / (chunkSize.x * voxelSize) + (worldSize.x / 2));
-			destChunkPos.y = Mathf.Floor(myPos.y / (chunkSize.y * voxelSize) + (worldSize.y / 2));
-			destChunkPos.z = Mathf.Floor(myPos.z / (chunkSize.z * voxelSize) + (worldSize.z / 2));
-						
-			destBlockPos.x = Mathf.Floor((myPos.x - chunkArray[(int)destChunkPos.x, (int)destChunkPos.y, (int)destChunkPos.z].chunkObj.transform.position.x) / voxelSize);
-			destBlockPos.y = Mathf.Floor((myPos.y - chunkArray[(int)destChunkPos.x, (int)destChunkPos.y, (int)destChunkPos.z].chunkObj.transform.position.y) / voxelSize);
-			destBlockPos.z = Mathf.Floor((myPos.z - chunkArray[(int)destChunkPos.x, (int)destChunkPos.y, (int)destChunkPos.z].chunkObj.transform.position.z) / voxelSize);
+			destBlockPos.x = Mathf.Floor(myPos.x / voxelSize + chunkSize.x * worldSize.x / 2);
+			destBlockPos.y = Mathf.Floor(myPos.y / voxelSize + chunkSize.y * worldSize.y / 2);
+			destBlockPos.z = Mathf.Floor(myPos.z / voxelSize + chunkSize.z * worldSize.z / 2);
+			
+			destChunkPos.x = Mathf.Floor(destBlockPos.x / chunkSize.x);
+			destChunkPos.y = Mathf.Floor(destBlockPos.y / chunkSize.y);
+			destChunkPos.z = Mathf.Floor(destBlockPos.z / chunkSize.z);
+			
+			destBlockPos.x -= destChunkPos.x * chunkSize.x;
+			destBlockPos.y -= destChunkPos.y * chunkSize.y;
+			destBlockPos.z -= destChunkPos.z * chunkSize.z;
 			
 			// Then, check to see the block below, to see if it allows a trace - exit if it does
 			int tmpCheck = chunkArray[(int)destChunkPos.x, (int)destChunkPos.y, (int)destChunkPos.z].blockType[(int)destBlockPos.x, (int)destBlockPos.y, (int)destBlockPos.z];

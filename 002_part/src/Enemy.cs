@@ -1459,7 +1459,7 @@ public class Enemy: MonoBehaviour
 	public bool FindPath (Vector3 targetChunk, Vector3 targetBlock, bool usePartial, bool spider)
 	{
 		Vector3 checkPosition = chunkMgrObj.GetComponent<ChunkManager>().GetWorldPosition(targetChunk, targetBlock);
-		if (Mathf.Abs(targetBlock.x) > worldEdge || Mathf.Abs(targetBlock.z) > worldEdge) {
+		if (Mathf.Abs(checkPosition.x) > worldEdge || Mathf.Abs(checkPosition.z) > worldEdge) {
 			return false;
 		}
 		destination = chunkMgrObj.GetComponent<ChunkManager>().GetWorldPosition(targetChunk, targetBlock);

@@ -791,11 +791,14 @@ public partial class GUIManager : MonoBehaviour
 			                    	Debug.Log("++2");
 			                    	// The last member of the run, or a lone entry, is moved the
 			                    	// same way, and the loop ends. The selection is placed at the
-			                    	// original index plus queJump. A lone entry leaves queJump at
-			                    	// 99.
+			                    	// original index plus queJump.
 			                    	while (queOffset + queuePosIndex > 0 && craftMgrObj.GetComponent<CraftingManager>().craftingQue[queuePosIndex + queOffset] == craftMgrObj.GetComponent<CraftingManager>().craftingQue[queuePosIndex + queOffset - 1])
 			                    	{
 			                    		queOffset--;
+			                    	}
+			                    	if (queOffset < queJump)
+			                    	{
+			                    		queJump = queOffset;
 			                    	}
 			                    	temp = craftMgrObj.GetComponent<CraftingManager>().craftingQue[queuePosIndex];
 			                        craftMgrObj.GetComponent<CraftingManager>().craftingQue.RemoveAt(queuePosIndex);

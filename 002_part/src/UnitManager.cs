@@ -1315,14 +1315,18 @@ public class UnitManager : MonoBehaviour {
 			if(Random.Range(0,4) != 0){ //Food
 				unit.GetComponent<UnitController>().migrantResources.Add(new Vector2(3,Random.Range(2,8)));
 			}
+			// No item has index 79; a draw of 79 becomes 87, as for the blacksmith above.
 			if(Random.Range(0,4) != 0){ //All weapon variants
-				unit.GetComponent<UnitController>().migrantResources.Add(new Vector2(Random.Range(68,87),1));
+				int u = Random.Range(68,87);
+				unit.GetComponent<UnitController>().migrantResources.Add(new Vector2(u == 79 ? 87 : u,1));
 			}
 			if(Random.Range(0,4) != 0){
-				unit.GetComponent<UnitController>().migrantResources.Add(new Vector2(Random.Range(68,87),1));
+				int u = Random.Range(68,87);
+				unit.GetComponent<UnitController>().migrantResources.Add(new Vector2(u == 79 ? 87 : u,1));
 			}
 			if(Random.Range(0,4) != 0){
-				unit.GetComponent<UnitController>().migrantResources.Add(new Vector2(Random.Range(68,87),1));
+				int u = Random.Range(68,87);
+				unit.GetComponent<UnitController>().migrantResources.Add(new Vector2(u == 79 ? 87 : u,1));
 			}
 			if(Random.Range(0,3) != 0){ //Iron ore
 				unit.GetComponent<UnitController>().migrantResources.Add(new Vector2(Random.Range(61,65),1));

@@ -104,6 +104,8 @@ namespace UnityEngine
 		static GUIControl Put(string kind, Rect r, string text)
 		{
 			var c = new GUIControl { Kind = kind, Rect = new Rect(r.x + offset.x, r.y + offset.y, r.width, r.height), Text = text };
+			if (!color.Equals(Color.white))
+				c.State = color.ToString(); // a tinted control (greyed rows) shows its tint
 			controls.Add(c);
 			return c;
 		}

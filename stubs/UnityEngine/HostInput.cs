@@ -1,4 +1,4 @@
-// Stands in for the host's input and GUI side (the input and GUI part of Host; see the team brief).
+// Stands in for the host's input and GUI side (the input and GUI part of Host, which the start program drives).
 using System.Collections.Generic;
 
 namespace UnityEngine

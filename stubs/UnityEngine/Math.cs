@@ -100,8 +100,8 @@ namespace UnityEngine
 		internal static Quaternion AngleAxis(float angle, Vector3 axis)
 		{
 			axis.Normalize();
-			float h = angle * Mathf.Deg2Rad * 0.5f, s = MathF.Sin(h);
-			return new Quaternion(axis.x * s, axis.y * s, axis.z * s, MathF.Cos(h));
+			double h = angle * Math.PI / 360, s = Math.Sin(h);
+			return new Quaternion((float)(axis.x * s), (float)(axis.y * s), (float)(axis.z * s), (float)Math.Cos(h));
 		}
 
 		// Unity's order: z first, then x, then y.
@@ -113,21 +113,23 @@ namespace UnityEngine
 		{
 			get
 			{
-				float m12 = 2 * (y * z - w * x);
-				float ex, ey, ez;
-				if (MathF.Abs(m12) > 0.99999f)
+				// In double, so an angle set and read back stays the same float.
+				double x = this.x, y = this.y, z = this.z, w = this.w, d = 180 / Math.PI;
+				double m12 = 2 * (y * z - w * x);
+				double ex, ey, ez;
+				if (Math.Abs(m12) > 0.99999)
 				{
 					ex = m12 > 0 ? -90 : 90;
-					ey = MathF.Atan2(-2 * (x * z - w * y), 1 - 2 * (y * y + z * z)) * Mathf.Rad2Deg;
+					ey = Math.Atan2(-2 * (x * z - w * y), 1 - 2 * (y * y + z * z)) * d;
 					ez = 0;
 				}
 				else
 				{
-					ex = MathF.Asin(-m12) * Mathf.Rad2Deg;
-					ey = MathF.Atan2(2 * (x * z + w * y), 1 - 2 * (x * x + y * y)) * Mathf.Rad2Deg;
-					ez = MathF.Atan2(2 * (x * y + w * z), 1 - 2 * (x * x + z * z)) * Mathf.Rad2Deg;
+					ex = Math.Asin(-m12) * d;
+					ey = Math.Atan2(2 * (x * z + w * y), 1 - 2 * (x * x + y * y)) * d;
+					ez = Math.Atan2(2 * (x * y + w * z), 1 - 2 * (x * x + z * z)) * d;
 				}
-				return new Vector3(Wrap(ex), Wrap(ey), Wrap(ez));
+				return new Vector3(Wrap((float)ex), Wrap((float)ey), Wrap((float)ez));
 			}
 		}
 		static float Wrap(float a) { a %= 360; if (a < 0) a += 360; return a >= 360 ? 0 : a; }
