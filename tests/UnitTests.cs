@@ -38,11 +38,11 @@ public class UnitTests
 		Assert.Same(unit, Player.selectedObject);
 	}
 
-	// A selected settler of that profession: the first one who has it, else settler `index` changed on
+	// A selected settler of that profession: the first one who has it, else the first settler changed on
 	// the Professions tab.
-	UnitController Settler(string profession, int index = 0)
+	UnitController Settler(string profession)
 	{
-		Transform unit = Units.playerUnits.FirstOrDefault(t => t.GetComponent<UnitController>().profession == profession) ?? Units.playerUnits[index];
+		Transform unit = Units.playerUnits.FirstOrDefault(t => t.GetComponent<UnitController>().profession == profession) ?? Units.playerUnits[0];
 		Select(unit);
 		if (Selected.profession != profession)
 			Play.Do("key Alpha2", "click \"" + profession + "\"");
@@ -65,6 +65,9 @@ public class UnitTests
 		Host.Type(new string('\b', 18) + name);
 		Play.Do("frames 1", "click \"Confirm\"");
 	}
+
+	static int[] Levels(UnitController u) => new[] { u.levelMiner, u.levelBuilder, u.levelWoodChopper, u.levelFarmer, u.levelForager, u.levelCarpenter,
+		u.levelBlacksmith, u.levelStoneMason, u.levelArcher, u.levelInfantry, u.levelEngineer, u.levelFisherman, u.levelTrader, u.levelTailor, u.levelHerder };
 
 	bool Said(string pattern) => Gui.textLines.Concat(Gui.notificationLines).Any(l => Regex.IsMatch(l, pattern));
 
@@ -133,7 +136,7 @@ public class UnitTests
 		Assert.Same(unit, Selected);
 
 		Play.Do("key Alpha4", "click \"Scheduled sleep.\"");
-		int[] levels = { unit.levelMiner, unit.levelBuilder, unit.levelWoodChopper, unit.levelFarmer, unit.levelForager, unit.levelCarpenter, unit.levelBlacksmith, unit.levelStoneMason, unit.levelArcher, unit.levelInfantry, unit.levelEngineer, unit.levelFisherman, unit.levelTrader, unit.levelTailor, unit.levelHerder };
+		int[] levels = Levels(unit);
 		float health = unit.health;
 		string to = unit.profession == "Tailor" ? "Trader" : "Tailor";
 		Play.Do("key Alpha2", "click \"" + to + "\"");
@@ -142,7 +145,7 @@ public class UnitTests
 		Assert.Equal(to, changed.profession);
 		Assert.Equal("Bob", changed.unitName);
 		Assert.Equal(health, changed.health);
-		Assert.Equal(levels, new[] { changed.levelMiner, changed.levelBuilder, changed.levelWoodChopper, changed.levelFarmer, changed.levelForager, changed.levelCarpenter, changed.levelBlacksmith, changed.levelStoneMason, changed.levelArcher, changed.levelInfantry, changed.levelEngineer, changed.levelFisherman, changed.levelTrader, changed.levelTailor, changed.levelHerder });
+		Assert.Equal(levels, Levels(changed));
 		Assert.True(changed.preferences[21] && !changed.preferences[20]);
 		Assert.InRange(changed.moralLevel, 0.85f, 0.975f);
 		Assert.Contains(changed.transform, Units.playerUnits);
@@ -218,12 +221,13 @@ public class UnitTests
 		s = Play.NewGame();
 		UnitController unit = Settler("Builder");
 		Vector3 start = unit.transform.position;
-		Vector3 there = start + new Vector3(0.6f, 0, 0.6f);
-		Play.Do("click " + At(there) + " right");
+		for (int a = 0; a < 8 && unit.action != "walking"; a++)
+			Play.Do("click " + At(start + Quaternion.Euler(new Vector3(0, a * 45, 0)) * new Vector3(0, 0, 0.8f)) + " right");
 		Assert.Equal("walking", unit.action);
 		Until(() => unit.action != "walking", 10);
 		Assert.True(Vector3.Distance(start, unit.transform.position) > 0.5f);
 
+		// A ladder in the stores, set directly (crafting one is the carpenter's work, issue 9).
 		Res.materials[112] = 1;
 		Equip(1, "Ladder");
 		Assert.Equal("Ladder", unit.weaponL.GetComponent<Equipment>().equipmentName);
@@ -268,7 +272,7 @@ public class UnitTests
 		Assert.True(Said(unit.unitName + @" gathers \d Food\. \((Pork|Poultry)\)"));
 
 		// A knife and a bow are not held together: the bow goes back to the stores.
-		Res.materials[60] = 1;
+		Res.materials[60] = 1; // set directly
 		Equip(0, "Hunting Knife");
 		Assert.Equal("Hunting Knife", unit.weaponR.GetComponent<Equipment>().equipmentName);
 		Assert.Null(unit.weaponL);
@@ -282,7 +286,7 @@ public class UnitTests
 		UnitController unit = Settler("Fisherman");
 		Play.Do("key Delete", "seconds 1");
 		Assert.Equal("I need a fishing pole.", unit.bubbleText);
-		Res.materials[115] = 1;
+		Res.materials[115] = 1; // set directly, as the herder's tools below
 		Equip(0, "Fishing Pole");
 		Assert.Equal(0, Res.materials[115]);
 		int food = Res.materials[3];
@@ -312,6 +316,7 @@ public class UnitTests
 	public void AHerderTamesAndSlaughtersWhatTheFaunaMenuMarks()
 	{
 		s = Play.NewGame();
+		// A crook and a knife in the stores, set directly: the start has neither.
 		Res.materials[125] = 1;
 		Res.materials[60] = 1;
 		UnitController unit = Settler("Herder");
@@ -377,7 +382,7 @@ public class UnitTests
 
 		// A bed: placed from the Structures menu, built by the carpenter with a hammer from the stores.
 		Play.Do("key Delete", "click 1250 300");
-		Res.materials[2] = 1;
+		Res.materials[2] = 1; // a log, set directly
 		Play.Do("click \"Structures\"", "click \"Furniture\"", "click \"Bed\"");
 		BuildStructure bed = Player.currentSelectBox.GetComponent<BuildStructure>();
 		string spot = Enumerable.Range(3, 6).SelectMany(r => Enumerable.Range(0, 8).Select(a => unit.transform.position + Quaternion.Euler(new Vector3(0, a * 45, 0)) * new Vector3(0, 0, r * 0.2f)))
@@ -402,6 +407,7 @@ public class UnitTests
 	public void ASettlerWithoutItsToolTakesOneFromTheStoresOrSaysThereIsNone()
 	{
 		s = Play.NewGame();
+		// Set directly: a sword the only tool in the stores a miner takes.
 		Res.materials[102] = 1;
 		for (int i = 103; i <= 106; i++)
 			Res.materials[i] = 0;
