@@ -3,7 +3,6 @@
 // the settler whose work it is.
 using System;
 using System.Collections.Generic;
-using System.Globalization;
 using System.Linq;
 using Xunit;
 using UnityEngine;
@@ -20,12 +19,6 @@ public class DesignationTests
 	Vector3 Camp => s.world.Get<WorldManager>().campfireObj.position;
 	static readonly Vector3 Up = new Vector3(0, 0.2f, 0);
 
-	// Where a world point shows on the screen, as the start program's `at` prints it (GUI coordinates).
-	static string At(Vector3 p)
-	{
-		Vector3 v = Camera.main.WorldToScreenPoint(p);
-		return v.x.ToString("0", CultureInfo.InvariantCulture) + " " + (Screen.height - v.y).ToString("0", CultureInfo.InvariantCulture);
-	}
 
 	UnitController Unit(string name) => s.unitMgr.Get<UnitManager>().playerUnits.First(u => u.GetComponent<UnitController>().unitName == name).GetComponent<UnitController>();
 
@@ -117,7 +110,7 @@ public class DesignationTests
 		Play.Do("click \"Design\"");
 		foreach (string button in buttons)
 			Play.Do("click \"" + button + "\"");
-		Play.Do("click " + At(a), "mouse " + At(b), "click " + At(b), "click " + At(b) + " right", "click " + At(b) + " right", "click \"Design\"");
+		Play.Do("click " + Play.At(a), "mouse " + Play.At(b), "click " + Play.At(b), "click " + Play.At(b) + " right", "click " + Play.At(b) + " right", "click \"Design\"");
 	}
 
 	// The chunk of the top block at world x, z of p.
@@ -195,19 +188,19 @@ public class DesignationTests
 		s = Play.NewGame();
 		string builder = Settler("Builder", 3, "Automatically re-equip the best quality hammer.");
 		var (a, b) = Flat(3, 1.5f);
-		Play.Do("click \"Design\"", "click \"Build\"", "click \"Raw Stone\"", "click " + At(Aim(a)), "mouse " + At(Aim(b)));
+		Play.Do("click \"Design\"", "click \"Build\"", "click \"Raw Stone\"", "click " + Play.At(Aim(a)), "mouse " + Play.At(Aim(b)));
 		// selectedBlocks[0] is the start's world position; the rest are the cells.
 		Assert.Equal(9, Design.selectedBlocks.Count - 1);
-		Play.Do("key UpArrow", "mouse " + At(Aim(b)));
+		Play.Do("key UpArrow", "mouse " + Play.At(Aim(b)));
 		Assert.Equal(18, Design.selectedBlocks.Count - 1);
-		Play.Do("key DownArrow", "mouse " + At(b), "down LeftAlt", "mouse " + At(b));
+		Play.Do("key DownArrow", "mouse " + Play.At(b), "down LeftAlt", "mouse " + Play.At(b));
 		Assert.Equal(8, Design.selectedBlocks.Count - 1); // hollow
-		Play.Do("up LeftAlt", "down LeftShift", "mouse " + At(b));
+		Play.Do("up LeftAlt", "down LeftShift", "mouse " + Play.At(b));
 		Assert.Equal(3, Design.selectedBlocks.Count - 1); // a wall
-		Play.Do("up LeftShift", "down LeftControl", "mouse " + At(b));
+		Play.Do("up LeftShift", "down LeftControl", "mouse " + Play.At(b));
 		Assert.Equal(2, Design.selectedBlocks.Count - 1); // every other cell
-		Play.Do("up LeftControl", "down LeftAlt", "click " + At(b), "up LeftAlt");
-		Play.Do("click " + At(b) + " right", "click " + At(b) + " right", "click \"Design\"");
+		Play.Do("up LeftControl", "down LeftAlt", "click " + Play.At(b), "up LeftAlt");
+		Play.Do("click " + Play.At(b) + " right", "click " + Play.At(b) + " right", "click \"Design\"");
 		Assert.Equal(8, Design.buildBlocks.Count);
 		Assert.Equal(8 * 20, Design.buildObject.GetComponent<MeshFilter>().sharedMesh.vertices.Length);
 
@@ -252,7 +245,7 @@ public class DesignationTests
 		Assert.Empty(Flora.chopQue);
 
 		// The menu of a grown tree: "Chop Tree", then "Do Not Chop", then "Chop Tree" for good.
-		string menuTree = At(second.transform.position + new Vector3(0, 0.3f, 0));
+		string menuTree = Play.At(second.transform.position + new Vector3(0, 0.3f, 0));
 		Play.Do("click " + menuTree + " right");
 		Assert.True(Play.Shows("Full Grown Tree"));
 		Play.Do("click \"Chop Tree\"", "click " + menuTree + " right", "click \"Do Not Chop\"");
@@ -261,7 +254,7 @@ public class DesignationTests
 		Assert.True(second.inChopQue);
 
 		// The stump's menu queues it; the chopper clears it and leaves dirt.
-		Play.Do("click " + At(p + new Vector3(0, 0.05f, 0)) + " right");
+		Play.Do("click " + Play.At(p + new Vector3(0, 0.05f, 0)) + " right");
 		Assert.True(Play.Shows("Tree Stump"));
 		Play.Do("click \"Remove Stump\"");
 		Assert.Contains(first.treeIndex, Flora.chopQue);
@@ -270,7 +263,7 @@ public class DesignationTests
 
 		// A bush: "Remove Bush", then "Cancel Removing Bush".
 		Shrub bush = Flora.shrubObjects.Select(t => t.GetComponent<Shrub>()).OrderBy(t => Vector3.Distance(t.transform.position, Camp)).First();
-		string menuBush = At(bush.transform.position + new Vector3(0, 0.1f, 0));
+		string menuBush = Play.At(bush.transform.position + new Vector3(0, 0.1f, 0));
 		Play.Do("click " + menuBush + " right", "click \"Remove Bush\"");
 		Assert.Contains(bush.shrubIndex, Flora.deBushQue);
 		Play.Do("click " + menuBush + " right", "click \"Cancel Removing Bush\"");
@@ -311,7 +304,7 @@ public class DesignationTests
 
 		// Right click on the farm: its menu.
 		string cropName = seed.Replace(" Seed", "");
-		Play.Do("click " + At(a) + " right");
+		Play.Do("click " + Play.At(a) + " right");
 		Assert.True(Play.Shows(cropName + " Farm") && Play.Shows("Farmers will reseed after harvest."));
 		Play.Do("click \"Do Not Reseed\"");
 		Assert.False(farm.replant);
@@ -361,7 +354,7 @@ public class DesignationTests
 		Transform edge = Assert.Single(Design.edgeRoads);
 		Assert.Equal(-25.5f, edge.position.z, 2);
 
-		Play.Do("click " + At(e1) + " right");
+		Play.Do("click " + Play.At(e1) + " right");
 		Assert.True(Play.Shows("Road Designation"));
 		Play.Do("click \"Remove This Road\"");
 		Assert.Single(Design.roadZones);
@@ -435,21 +428,21 @@ public class DesignationTests
 	{
 		s = Play.NewGame();
 		var (a, b) = Flat(2, 1.5f);
-		Play.Do("click \"Design\"", "click \"Dig / Mine\"", "click " + At(a), "mouse " + At(b));
+		Play.Do("click \"Design\"", "click \"Dig / Mine\"", "click " + Play.At(a), "mouse " + Play.At(b));
 		Transform box = Player.currentSelectBox;
 		Assert.True(Player.selecting);
-		Play.Do("click " + At(b) + " right"); // drops the box being dragged, a new one waits
+		Play.Do("click " + Play.At(b) + " right"); // drops the box being dragged, a new one waits
 		Assert.False(Player.selecting);
 		Assert.True(Player.designing);
 		Assert.DoesNotContain(box.gameObject, Host.SceneObjects);
 		box = Player.currentSelectBox;
-		Play.Do("click " + At(b) + " right"); // leaves designing
+		Play.Do("click " + Play.At(b) + " right"); // leaves designing
 		Assert.False(Player.designing);
 		Assert.DoesNotContain(box.gameObject, Host.SceneObjects);
 		Assert.Empty(Design.mineBlocks);
 
 		// The section button goes back to the design list and drops the box.
-		Play.Do("click \"Design\"", "click \"Design\"", "click \"Dig / Mine\"", "click " + At(a), "mouse " + At(b));
+		Play.Do("click \"Design\"", "click \"Design\"", "click \"Dig / Mine\"", "click " + Play.At(a), "mouse " + Play.At(b));
 		box = Player.currentSelectBox;
 		Play.Do("click \"Dig / Mine\"");
 		Assert.False(Player.selecting);
@@ -465,7 +458,7 @@ public class DesignationTests
 		Assert.DoesNotContain(box.gameObject, Host.SceneObjects);
 
 		// The cancel key: first the mode, then the menu.
-		Play.Do("click \"Design\"", "click \"Build\"", "click \"Raw Stone\"", "click " + At(a), "mouse " + At(b));
+		Play.Do("click \"Design\"", "click \"Build\"", "click \"Raw Stone\"", "click " + Play.At(a), "mouse " + Play.At(b));
 		box = Player.currentSelectBox;
 		Play.Do("key Delete");
 		Assert.False(Player.selecting || Gui.showBuild);

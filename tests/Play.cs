@@ -1,6 +1,7 @@
 // The tests' way into the game: a fresh scene in a fresh working folder, driven by the start
 // program's own commands, as a player drives it.
 using System;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using UnityEngine;
@@ -50,6 +51,13 @@ public static class Play
 
 	// The first control of the last GUI pass with that text.
 	public static GUIControl Control(string text) => Host.Controls.FirstOrDefault(c => c.Text == text);
+
+	// Where a world point shows on the screen, in GUI coordinates, as the start program's `at` prints it.
+	public static string At(Vector3 p)
+	{
+		Vector3 v = Camera.main.WorldToScreenPoint(p);
+		return v.x.ToString("0", CultureInfo.InvariantCulture) + " " + (UnityEngine.Screen.height - v.y).ToString("0", CultureInfo.InvariantCulture);
+	}
 
 	public static T Get<T>(this GameObject go) where T : Component => go.GetComponent<T>();
 }

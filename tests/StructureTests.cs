@@ -2,7 +2,6 @@
 // its building by a crafter, the structure menus, the crafting window's queue and the crafters' work.
 using System;
 using System.Collections.Generic;
-using System.Globalization;
 using System.Linq;
 using Xunit;
 using UnityEngine;
@@ -17,12 +16,6 @@ public class StructureTests
 	Transform Campfire => Crafting.builtStructures[0];
 	readonly List<Vector3> used = new List<Vector3>();
 
-	// Where a world point shows on the screen, as the start program's `at` prints it (GUI coordinates).
-	static string At(Vector3 p)
-	{
-		Vector3 v = Camera.main.WorldToScreenPoint(p);
-		return v.x.ToString("0", CultureInfo.InvariantCulture) + " " + (Screen.height - v.y).ToString("0", CultureInfo.InvariantCulture);
-	}
 
 	UnitController Unit(string name) => s.unitMgr.Get<UnitManager>().playerUnits.First(u => u.GetComponent<UnitController>().unitName == name).GetComponent<UnitController>();
 
@@ -58,7 +51,7 @@ public class StructureTests
 				Vector3 p = Campfire.position + Quaternion.Euler(new Vector3(0, a * 45, 0)) * new Vector3(0, 0, r * 0.2f);
 				if (used.Any(q => Vector3.Distance(p, q) < 0.7f))
 					continue;
-				string at = At(p);
+				string at = Play.At(p);
 				Play.Do("mouse " + at, "frames 1");
 				if (ghost.canBuild)
 				{
@@ -86,7 +79,7 @@ public class StructureTests
 	}
 
 	// The structure's right-click menu.
-	void Menu(Transform t) => Play.Do("click " + At(t.position + new Vector3(0, 0.1f, 0)) + " right");
+	void Menu(Transform t) => Play.Do("click " + Play.At(t.position + new Vector3(0, 0.1f, 0)) + " right");
 
 	void Rename(string button, string name)
 	{
@@ -105,7 +98,7 @@ public class StructureTests
 		BuildStructure forge = Ghost("Workshops", "Forge");
 		string spot = FreeSpot(forge);
 		Vector3 there = forge.transform.position;
-		Play.Do("mouse " + At(there + new Vector3(0.6f, 0, 0)), "frames 1");
+		Play.Do("mouse " + Play.At(there + new Vector3(0.6f, 0, 0)), "frames 1");
 		Assert.NotEqual(there, forge.transform.position);
 		Play.Do("mouse " + spot, "key R");
 		Assert.Equal(90, forge.rotation);
@@ -260,7 +253,7 @@ public class StructureTests
 			Play.Do("key Tab");
 		Vector3 d = unit.position - door.transform.position, f = door.transform.forward;
 		float side = d.x * f.x + d.z * f.z < 0 ? 1 : -1;
-		Play.Do("click " + At(door.transform.position + door.transform.forward * 0.6f * side) + " right");
+		Play.Do("click " + Play.At(door.transform.position + door.transform.forward * 0.6f * side) + " right");
 		bool opened = false;
 		for (int i = 0; i < 150 && !opened; i++)
 		{

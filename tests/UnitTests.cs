@@ -1,7 +1,6 @@
 // Issue 10: the settlers (JOBS.md section 2, jobs 40-47, 52-56 and 59): selecting one, its panel,
 // move orders, and the work and needs that run without orders.
 using System;
-using System.Globalization;
 using System.Linq;
 using System.Text.RegularExpressions;
 using Xunit;
@@ -16,12 +15,6 @@ public class UnitTests
 	ControlPlayer Player => s.controller.Get<ControlPlayer>();
 	UnitController Selected => Player.selectedObject.GetComponent<UnitController>();
 
-	// Where a world point shows on the screen, in GUI coordinates, as the start program's `at` prints it.
-	static string At(Vector3 p)
-	{
-		Vector3 v = Camera.main.WorldToScreenPoint(p);
-		return v.x.ToString("0", CultureInfo.InvariantCulture) + " " + (Screen.height - v.y).ToString("0", CultureInfo.InvariantCulture);
-	}
 
 	void Until(Func<bool> done, float seconds)
 	{
@@ -75,7 +68,7 @@ public class UnitTests
 	public void ASettlerIsSelectedByClickOrTabAndItsKeysOpenThePanelAndHaltIt()
 	{
 		s = Play.NewGame();
-		Play.Do("click " + At(Units.playerUnits[0].position + new Vector3(0, 0.1f, 0)));
+		Play.Do("click " + Play.At(Units.playerUnits[0].position + new Vector3(0, 0.1f, 0)));
 		UnitController first = Selected;
 		Assert.True(first.selected);
 		Assert.True(Play.Shows(first.unitName + " - " + first.profession));
@@ -222,7 +215,7 @@ public class UnitTests
 		UnitController unit = Settler("Builder");
 		Vector3 start = unit.transform.position;
 		for (int a = 0; a < 8 && unit.action != "walking"; a++)
-			Play.Do("click " + At(start + Quaternion.Euler(new Vector3(0, a * 45, 0)) * new Vector3(0, 0, 0.8f)) + " right");
+			Play.Do("click " + Play.At(start + Quaternion.Euler(new Vector3(0, a * 45, 0)) * new Vector3(0, 0, 0.8f)) + " right");
 		Assert.Equal("walking", unit.action);
 		Until(() => unit.action != "walking", 10);
 		Assert.True(Vector3.Distance(start, unit.transform.position) > 0.5f);
@@ -233,7 +226,7 @@ public class UnitTests
 		Assert.Equal("Ladder", unit.weaponL.GetComponent<Equipment>().equipmentName);
 		Play.Do("key Delete");
 		Vector3 top = Tower(unit);
-		Play.Do("click " + At(top) + " right");
+		Play.Do("click " + Play.At(top) + " right");
 		Until(() => unit.myLadder != null, 20);
 		// On the ladder the profession stays.
 		Play.Do("key Alpha2", "click \"Miner\"");
@@ -307,7 +300,7 @@ public class UnitTests
 		Play.Do("key Delete", "click 1250 300");
 		animal ??= Units.wildFaunaUnits.Where(f => f.tag == tag && f.GetComponent<WildFauna>().action != "dead" && OnScreen(f.position))
 			.OrderBy(f => Vector3.Distance(f.position, near.transform.position)).First().GetComponent<WildFauna>();
-		Play.Do("click " + At(animal.transform.position + new Vector3(0, 0.1f, 0)) + " right");
+		Play.Do("click " + Play.At(animal.transform.position + new Vector3(0, 0.1f, 0)) + " right");
 		Assert.Same(animal.transform, Gui.faunaObj);
 		return animal;
 	}
@@ -386,11 +379,11 @@ public class UnitTests
 		Play.Do("click \"Structures\"", "click \"Furniture\"", "click \"Bed\"");
 		BuildStructure bed = Player.currentSelectBox.GetComponent<BuildStructure>();
 		string spot = Enumerable.Range(3, 6).SelectMany(r => Enumerable.Range(0, 8).Select(a => unit.transform.position + Quaternion.Euler(new Vector3(0, a * 45, 0)) * new Vector3(0, 0, r * 0.2f)))
-			.Select(At).First(p => { Play.Do("mouse " + p, "frames 1"); return bed.canBuild; });
+			.Select(Play.At).First(p => { Play.Do("mouse " + p, "frames 1"); return bed.canBuild; });
 		Play.Do("click " + spot, "click \"Structures\"");
 		Until(() => bed.isBuilt, 60);
 		// A new bed is nobody's until its menu says whose.
-		Play.Do("click " + At(bed.transform.position + new Vector3(0, 0.1f, 0)) + " right", "click \"Ownership\"", "click \"Free for anyone to use.\"", "click 1250 300");
+		Play.Do("click " + Play.At(bed.transform.position + new Vector3(0, 0.1f, 0)) + " right", "click \"Ownership\"", "click \"Free for anyone to use.\"", "click 1250 300");
 		Assert.True(bed.bedFree);
 
 		Select(unit.transform);
