@@ -214,7 +214,7 @@ public class DesignationTests
 				if (i != 1 || j != 1)
 					ring.Add(a + Up + new Vector3(i * 0.2f, 0, j * 0.2f));
 		Assert.Equal(stone, ring.Count(p => Block(p) == 8));
-		Assert.Equal(0, Block(a + Up + new Vector3(0.2f, 0, 0.2f)));
+		Assert.Contains(Block(a + Up + new Vector3(0.2f, 0, 0.2f)), new[] { 0, -99 }); // no block: empty, or the builder's mark
 
 		// The builder's bubble shows on "C" with it selected.
 		for (int i = 0; i < 8 && Player.selectedObject != Unit(builder).transform; i++)
@@ -286,7 +286,8 @@ public class DesignationTests
 	{
 		s = Play.NewGame();
 		string farmer = Settler("Farmer", 2, "Automatically re-equip the best quality hoe.");
-		int crop = Enumerable.Range(0, 8).OrderByDescending(c => Res.materials[32 + c]).First();
+		int crop = 0;
+		Res.materials[32] = 6; // cotton seeds, set directly: the start's seeds are random, and the list shows its first rows unscrolled
 		string seed = Res.resourceObjects[32 + crop].GetComponent<Resource>().resourceName;
 		var (a, b) = Flat(2, 1.5f);
 		Designate(a, b, "Farm", seed);
@@ -464,6 +465,9 @@ public class DesignationTests
 		Assert.False(Player.selecting || Gui.showBuild);
 		Assert.DoesNotContain(box.gameObject, Host.SceneObjects);
 		Assert.True(Gui.showDesign && Play.Shows("Hall"));
+		Transform tree = Flora.treeObjects.OrderBy(t => Vector3.Distance(t.position, Camp)).First();
+		Play.Do("click " + Play.At(tree.position + new Vector3(0, 0.3f, 0)) + " right"); // the world takes a right click again
+		Assert.Same(tree, Gui.treeObj);
 		Play.Do("key Delete");
 		Assert.False(Player.designing || Gui.showDesign);
 		Assert.Empty(Design.buildBlocks);

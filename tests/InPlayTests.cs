@@ -323,7 +323,8 @@ public class InPlayTests
 		foreach (string panel in new[] { "Resources", "Structures", "Design" })
 		{
 			r = Play.Control(panel).Rect;
-			Play.Do(FormattableString.Invariant($"drag {r.center.x} {r.center.y} {r.center.x - 50} {r.center.y + 200}"));
+			// The release over the button that moved with the mouse clicks it, as in Unity: the cancel key closes its menu.
+			Play.Do(FormattableString.Invariant($"drag {r.center.x} {r.center.y} {r.center.x - 50} {r.center.y + 200}"), "key Delete");
 			Assert.Equal((r.x - 50, r.y + 200), (Play.Control(panel).Rect.x, Play.Control(panel).Rect.y));
 		}
 		Play.Do("up LeftControl");

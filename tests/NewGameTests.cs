@@ -187,6 +187,12 @@ public class NewGameTests
 		Play.Do("click \"Go Back\"", "mouse " + tree.x + " " + (720 - tree.y));
 		Assert.True(Play.Shows("Select Settling Point"));
 		Assert.Equal(onTree, sel.transform.position);
+		// From a good spot to deep sea, which has a floor: bad, and a click there does nothing.
+		Play.Do("mouse 640 500", "hold A 150", "mouse 120 373", "click 120 373");
+		Assert.False(sel.goodPosition);
+		Assert.True(Play.Shows("Select Settling Point"));
+		Play.Do("hold D 150", "mouse 640 500");
+		spot = sel.transform.position;
 		Play.Do("click 640 500", "click \"Start Game\"");
 
 		var gui = s.guiMgr.Get<GUIManager>();

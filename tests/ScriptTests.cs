@@ -75,6 +75,7 @@ public class ScriptTests
 	[Fact]
 	public void TerrainGen3PrintsItsTimeAndPlacesCubesOnItsDensitySurface()
 	{
+		Host.Step = 0.02f; // as a scene from Play starts; a test before may have left another
 		SceneBuilder s = SceneBuilder.BuildTerrainGen3();
 		TerrainGen3 gen = s.terrainGen.Get<TerrainGen3>();
 		gen.terrainBlocks = 2; // 2 x 2 of the scene's 4 x 4 blocks, quicker; block (1, 1) has both offsets

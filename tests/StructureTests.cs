@@ -211,7 +211,9 @@ public class StructureTests
 		Menu(bed.transform);
 		Play.Do("click \"Ownership\"", "click \"Assigned to profession.\"", "click \"Carpenter\"");
 		Assert.True(bed.bedAssigned && bed.carpenter && !bed.bedFree);
-		Play.Do("click \"Owned by unit.\"", "click \"Choose Owner\"", "click \"" + carpenter + "\"");
+		Play.Do("click \"Owned by unit.\"", "click \"Choose Owner\"");
+		Rect owners = Host.Controls.First(c => c.Kind == "ScrollView").Rect; // the list, scrolled to its last names
+		Play.Do(FormattableString.Invariant($"mouse {owners.center.x} {owners.center.y}"), "scroll -0.1", "click \"" + carpenter + "\"");
 		Assert.True(bed.bedOwned && !bed.bedAssigned);
 		Assert.Equal(carpenter, bed.ownerName);
 		Assert.True(Play.Shows(carpenter));

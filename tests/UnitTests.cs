@@ -191,7 +191,7 @@ public class UnitTests
 		Func<float, float, Vector3[]> ground = (x, z) => chunks.Pick(new Vector3(x, 4.7f, z), Vector3.down, false);
 		for (int a = 0; a < 16; a++)
 		{
-			Vector3 c = unit.transform.position + Quaternion.Euler(new Vector3(0, a * 22.5f, 0)) * new Vector3(0, 0, 2);
+			Vector3 c = unit.transform.position + Quaternion.Euler(new Vector3(0, a * 22.5f, 0)) * new Vector3(0, 0, 2.2f);
 			Vector3[] g = ground(c.x, c.z);
 			bool flat = true;
 			for (int dx = -2; dx <= 2; dx++)
@@ -213,6 +213,7 @@ public class UnitTests
 	{
 		s = Play.NewGame();
 		UnitController unit = Settler("Builder");
+		Play.Do("key Delete"); // its panel closes, it stays selected
 		Vector3 start = unit.transform.position;
 		for (int a = 0; a < 8 && unit.action != "walking"; a++)
 			Play.Do("click " + Play.At(start + Quaternion.Euler(new Vector3(0, a * 45, 0)) * new Vector3(0, 0, 0.8f)) + " right");
@@ -294,12 +295,13 @@ public class UnitTests
 		return v.z > 0 && v.x > 0 && v.x < Screen.width && v.y > 100 && v.y < Screen.height - 100;
 	}
 
-	// A right click on the live animal on screen nearest the unit, with nothing selected.
+	// A right click on the animal, else on the walking one on screen nearest the unit, with nothing selected.
 	WildFauna Animal(string tag, UnitController near, WildFauna animal = null)
 	{
 		Play.Do("key Delete", "click 1250 300");
-		animal ??= Units.wildFaunaUnits.Where(f => f.tag == tag && f.GetComponent<WildFauna>().action != "dead" && OnScreen(f.position))
-			.OrderBy(f => Vector3.Distance(f.position, near.transform.position)).First().GetComponent<WildFauna>();
+		for (int i = 0; i < 100 && (animal ??= Units.wildFaunaUnits.Where(f => f.tag == tag && f.GetComponent<WildFauna>().action == "walking" && OnScreen(f.position))
+				.OrderBy(f => Vector3.Distance(f.position, near.transform.position)).FirstOrDefault()?.GetComponent<WildFauna>()) == null; i++)
+			Play.Do("frames 5");
 		Play.Do("click " + Play.At(animal.transform.position + new Vector3(0, 0.1f, 0)) + " right");
 		Assert.Same(animal.transform, Gui.faunaObj);
 		return animal;
@@ -316,6 +318,7 @@ public class UnitTests
 		Equip(0, "Shepherd's Crook");
 		WildFauna chicken = Animal("Chicken", unit);
 		Assert.True(Play.Shows("Chicken - Wild"));
+		Assert.Equal("walking", chicken.action); // its menu moves with it
 		Play.Do("click \"Herd\"");
 		Assert.True(chicken.taggedDomesticated);
 		Until(() => chicken.unitToFollow == unit.transform, 90);
@@ -327,6 +330,14 @@ public class UnitTests
 		Animal("Chicken", unit, chicken);
 		Play.Do("click \"Slaughter\"");
 		Assert.True(chicken.slaughter);
+
+		// Till the herder has a knife, it tends the chicken: fed from the stores (Wheat, set directly: a
+		// domesticated animal eats one an hour or dies), it lays and the herder collects the eggs.
+		Res.materials[40] = 20;
+		Host.Step = 0.1f;
+		Until(() => Said(unit.unitName + @" collects \d+ Food \(Eggs\)\."), 1000);
+		Assert.True(Res.materials[40] < 20);
+		Host.Step = 0.02f;
 
 		Select(unit.transform);
 		Equip(0, "Hunting Knife");
@@ -391,6 +402,9 @@ public class UnitTests
 		Until(() => unit.action == "sleeping", 30);
 		Assert.Same(bed.transform, unit.workingDesignation);
 		Assert.True(bed.beingUsed);
+		fatigue = unit.fatigueLevel;
+		Play.Do("seconds 5");
+		Assert.True(unit.fatigueLevel > fatigue); // a bed rests too
 		Play.Do("click \"Late Morning\"", "seconds 1");
 		Assert.NotEqual("sleeping", unit.action);
 		Assert.False(bed.beingUsed);

@@ -291,7 +291,7 @@ public class WorldEventTests
 		s = Play.NewGame();
 		UnitController soldier = Settler(0, "Infantry", "Use Training Dummies when out of combat.");
 		soldier.Equip("weaponR", Res.resourceObjects[62]); // the Equipment tab's choice
-		Enemy skeleton = Raider("skeleton", soldier.transform.position + new Vector3(1.2f, 0, 0));
+		Enemy skeleton = Raider("skeleton", soldier.transform.position + new Vector3(1.4f, 0, 0));
 		Until(() => skeleton.action == "dead", 120);
 		Assert.True(Said(soldier.unitName + "'s Iron Broadsword (hits Skeleton in the (head|chest|arms|legs)|penetrates Skeleton's (head|heart) in a killing blow)\\."));
 		Assert.True(Said("Skeleton is slain by " + soldier.unitName + "\\."));

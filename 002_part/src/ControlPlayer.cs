@@ -402,8 +402,8 @@ public class ControlPlayer : MonoBehaviour {
 	public void CancelDesigning(bool fullCancel){
 		//reset all booleans
 		if(fullCancel){
-			// A full cancel leaves design mode and hides all designations. A partial cancel only
-			// drops the current box and keeps design mode.
+			// A full cancel leaves design mode and hides all designations. A partial cancel
+			// keeps the design panel and drops the current box and its designing.
 			selecting = false;
 			designing = false;
 			startSelecting = false;
@@ -417,6 +417,7 @@ public class ControlPlayer : MonoBehaviour {
 			
 		} else {
 			selecting = false;
+			designing = false;
 			startSelecting = false;
 				
 			if(currentSelectBox != null){

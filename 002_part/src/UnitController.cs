@@ -487,10 +487,6 @@ public partial class UnitController : MonoBehaviour
 						break;
 					}
 				}
-					
-				// This replaces the walkable pick from the loop above with a fresh random hall
-				// road that is not checked.
-				tempArray = chunkMgrObj.GetComponent< ChunkManager >().Pick( designMgrObj.GetComponent< DesignManager >().hallRoads[ Random.Range( 0, designMgrObj.GetComponent< DesignManager >().hallRoads.Count ) ].position );
 			}
 			else
 			{

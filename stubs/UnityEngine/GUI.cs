@@ -39,7 +39,8 @@ namespace UnityEngine
 		static Rect clip;
 		// Mouse buttons held at this pass, the button pressed in it (-1: none), the one holding `pressed`.
 		static int heldMask, press = -1, pressedBy;
-		static string pressed, focus, typed = ""; // the held control and the focused field, by kind and rect
+		static string pressed, focus, typed = ""; // the held control and the focused field, by kind and place in the pass
+		static readonly Dictionary<string, int> drawn = new Dictionary<string, int>(); // controls of each kind drawn so far in the pass
 		static bool released, wheelUsed;
 
 		public static Color color { get; set; } = Color.white;
@@ -74,6 +75,7 @@ namespace UnityEngine
 			tooltip = "";
 			wheelUsed = false;
 			controls = new List<GUIControl>();
+			drawn.Clear();
 		}
 
 		internal static void EndPass()
@@ -103,7 +105,9 @@ namespace UnityEngine
 
 		static GUIControl Put(string kind, Rect r, string text)
 		{
-			var c = new GUIControl { Kind = kind, Rect = new Rect(r.x + offset.x, r.y + offset.y, r.width, r.height), Text = text };
+			drawn.TryGetValue(kind, out int order);
+			drawn[kind] = order + 1;
+			var c = new GUIControl { Kind = kind, Rect = new Rect(r.x + offset.x, r.y + offset.y, r.width, r.height), Text = text, Order = order };
 			if (!color.Equals(Color.white))
 				c.State = color.ToString(); // a tinted control (greyed rows) shows its tint
 			controls.Add(c);
@@ -111,7 +115,8 @@ namespace UnityEngine
 		}
 
 		static bool Over(Rect r) => r.Contains(mouse) && clip.Contains(mouse);
-		static string Id(GUIControl c) => FormattableString.Invariant($"{c.Kind} {c.Rect.x} {c.Rect.y} {c.Rect.width} {c.Rect.height}");
+		// As Unity's control ids, a control is named by the order it is drawn in, so a press stays with it when it moves.
+		static string Id(GUIControl c) => c.Kind + " " + c.Order;
 
 		// True while the mouse holds this control; a press goes to the first pressable control under it.
 		static bool Held(GUIControl c)

@@ -25,5 +25,6 @@ namespace UnityEngine
 		public Rect Rect;
 		public string Text;
 		public string State;
+		internal int Order; // its place among the pass's controls of its kind
 	}
 }

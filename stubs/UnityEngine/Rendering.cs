@@ -127,7 +127,11 @@ namespace UnityEngine
 		// Repeat wrap, Unity's default.
 		int Index(int x, int y) => ((y % h + h) % h) * w + (x % w + w) % w;
 		public Color GetPixel(int x, int y) => pixels[Index(x, y)];
-		public void SetPixel(int x, int y, Color color) => pixels[Index(x, y)] = color;
+		public void SetPixel(int x, int y, Color color) => pixels[Index(x, y)] = Stored(color);
+
+		// The game's formats hold 8 bits a channel: each channel is clamped to 0..1 in steps of 1/255.
+		static float Channel(float v) => MathF.Round(Mathf.Clamp01(v) * 255) / 255;
+		static Color Stored(Color c) => new Color(Channel(c.r), Channel(c.g), Channel(c.b), Channel(c.a));
 
 		// Level 0 holds the pixels; a lower level is the box average Apply() would make from it.
 		public Color[] GetPixels(int miplevel)
@@ -149,7 +153,8 @@ namespace UnityEngine
 		// Lower levels are rebuilt from level 0 by Apply(), so only level 0 is kept.
 		public void SetPixels(Color[] colors, int miplevel)
 		{
-			if (miplevel == 0) Array.Copy(colors, pixels, Math.Min(colors.Length, pixels.Length));
+			if (miplevel == 0)
+				for (int i = 0; i < Math.Min(colors.Length, pixels.Length); i++) pixels[i] = Stored(colors[i]);
 		}
 		public void Apply() { }
 	}
