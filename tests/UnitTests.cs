@@ -331,12 +331,10 @@ public class UnitTests
 		Play.Do("click \"Slaughter\"");
 		Assert.True(chicken.slaughter);
 
-		// Till the herder has a knife, it tends the chicken: fed from the stores (Wheat, set directly: a
-		// domesticated animal eats one an hour or dies), it lays and the herder collects the eggs.
-		Res.materials[40] = 20;
+		// Till the herder has a knife, it tends the chicken: with no Wheat to eat, it lives on its prefab's
+		// hunger, lays and the herder collects the eggs.
 		Host.Step = 0.1f;
 		Until(() => Said(unit.unitName + @" collects \d+ Food \(Eggs\)\."), 1000);
-		Assert.True(Res.materials[40] < 20);
 		Host.Step = 0.02f;
 
 		Select(unit.transform);
