@@ -1119,9 +1119,8 @@ public class ChunkManager : MonoBehaviour {
 			blockPos.y = 0;
 		}
 		
-		// The chunk index is compared with chunkSize, not worldSize, so the range accepted here
-		// follows the chunk dimensions.
-		if(chunkPos.x < 0 || chunkPos.z < 0 || chunkPos.x > chunkSize.x - 1 || chunkPos.z > chunkSize.z - 1) {
+		// The chunk index is compared with worldSize, so cells outside the world report false.
+		if(chunkPos.x < 0 || chunkPos.z < 0 || chunkPos.x > worldSize.x - 1 || chunkPos.z > worldSize.z - 1) {
 			return false;
 		}
 		
@@ -1163,7 +1162,7 @@ public class ChunkManager : MonoBehaviour {
 			blockPos.y = 0;
 		}
 		
-		if(chunkPos.x < 0 || chunkPos.z < 0 || chunkPos.x > chunkSize.x - 1 || chunkPos.z > chunkSize.z - 1) {
+		if(chunkPos.x < 0 || chunkPos.z < 0 || chunkPos.x > worldSize.x - 1 || chunkPos.z > worldSize.z - 1) {
 			return false;
 		}
 		
@@ -1637,7 +1636,7 @@ public class ChunkManager : MonoBehaviour {
 			return 8;	
 		}
 		
-		if(checkChunkPos.x < 0 || checkChunkPos.x >= chunkSize.x || checkChunkPos.z < 0 || checkChunkPos.z >= chunkSize.z) {
+		if(checkChunkPos.x < 0 || checkChunkPos.x >= worldSize.x || checkChunkPos.z < 0 || checkChunkPos.z >= worldSize.z) {
 			return 8;	
 		}
 		
@@ -2770,19 +2769,23 @@ public class ChunkManager : MonoBehaviour {
 		}
 		
 		// The target moves one step along the walking direction and wraps into the chunk range.
-		// The chunk index is not changed by this wrap.
+		// The chunk index follows this wrap.
 		targetBlock += walkingDirection;
 		
 		if(targetBlock.x < 0) {
 			targetBlock.x += chunkSize.x;
+			targetChunk.x -= 1;
 		} else if(targetBlock.x > chunkSize.x - 1) {
 			targetBlock.x -= chunkSize.x;
+			targetChunk.x += 1;
 		}
 		
 		if(targetBlock.z < 0) {
 			targetBlock.z += chunkSize.z;
+			targetChunk.z -= 1;
 		} else if(targetBlock.z > chunkSize.z - 1) {
 			targetBlock.z -= chunkSize.z;
+			targetChunk.z += 1;
 		}	
 		
 		// Get World Positions
@@ -2902,6 +2905,20 @@ public class ChunkManager : MonoBehaviour {
 					for (int y = shownZLevel; y < worldSize.y; y++) {
 						if(!chunkArray[x, y, z].fullStone)	{
 							chunkArray[x, y, z].chunkObj.renderer.enabled = true;
+						}
+						
+						foreach(Transform obj in chunkArray[x, y, z].chunkObj.transform) {
+							if(obj.tag == "Tree") {
+								obj.GetComponent<TreeFlora>().ShowTree();
+							} else if(obj.tag == "Shrub") {
+								obj.GetComponent<Shrub>().ShowShrub();
+							} else if(obj.tag == "Crop") {
+								obj.renderer.enabled = true;
+							} else if(obj.tag == "Fence") {
+								obj.GetComponent<Fence>().ShowFence();
+							} else {
+								obj.GetComponent<BuildStructure>().Show();
+							}
 						}
 					}
 				}
