@@ -1350,7 +1350,10 @@ public class DesignManager : MonoBehaviour {
 
                 chunkMgrObj.GetComponent<ChunkManager>().chunkArray[(int)chunk.x, (int)chunk.y, (int)chunk.z].
                     isHall[(int)block.x, (int)block.y, (int)block.z] = false;
+                chunkMgrObj.GetComponent<ChunkManager>().chunkArray[(int)chunk.x, (int)chunk.y, (int)chunk.z].
+                    isRoad[(int)block.x, (int)block.y, (int)block.z] = false;
             }
+            hallZone = null;
         }
     }
 
