@@ -1636,7 +1636,7 @@ public class Enemy: MonoBehaviour
 			}
 			loopBreaker++;
 			// After 1000 expansions the search gives up. With usePartial it walks toward the open
-			// node that ends up last after the fValue sort.
+			// node that ends up first after the fValue sort.
 			if (loopBreaker > 1000) { //Give up after 1000 checks
 				for (int j = 0; j < open.Count; j++) {
 					chunkMgrObj.GetComponent<ChunkManager>().NodeList(currentChunk, currentPosition + open[j].position, false);
@@ -1669,7 +1669,7 @@ public class Enemy: MonoBehaviour
 				open.Sort(delegate(Node a, Node b) { //Sort open nodes by F value
 					return a.fValue.CompareTo(b.fValue);
 				});
-				Node current = open[open.Count-1];
+				Node current = open[0];
 				while (current.parent != null) { //Move back through previous nodes creating the path
 					Node focused = current;
 					current = focused.parent;
