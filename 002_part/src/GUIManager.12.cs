@@ -129,9 +129,10 @@ public partial class GUIManager : MonoBehaviour {
 		}
 		if(attacker.tag == "ControllableUnit") {
 			attackerName = attacker.GetComponent<UnitController>().unitName;
-			// This assumes a controllable attacker always holds a right-hand weapon; no null check
-			// is made here.
-			attackerWeapon = attacker.GetComponent<UnitController>().weaponR.GetComponent<Equipment>().equipmentName;
+			// A controllable attacker with no right-hand weapon leaves the weapon name empty.
+			if(attacker.GetComponent<UnitController>().weaponR != null) {
+				attackerWeapon = attacker.GetComponent<UnitController>().weaponR.GetComponent<Equipment>().equipmentName;
+			}
 		} else if(attacker.tag == "Skeleton" || attacker.tag == "Goblin" || attacker.tag == "Spider" || attacker.tag == "Necromancer" || attacker.tag == "Wolf") {
 			attackerName = attacker.GetComponent<Enemy>().unitName;
 			if(attacker.GetComponent<Enemy>().weaponR != null) {
