@@ -24,10 +24,10 @@ public partial class GUIManager : MonoBehaviour {
 		// The scroll view begins 56 px below the panel top, which leaves room for the header and
 		// the Preferences button at rStartY+28.
 		Rect scrollRect = new Rect(rStartX, rStartY+56, 220, 358);
-		// The content height is fixed at 38 * 100 = 3800 px, whatever the number of visible rows.
-		// At 40 px per row that scrolls through about 95 rows. Anything past that cannot be
-		// reached, and a short list still leaves empty space to scroll into.
-		Rect contentRect = new Rect(0, 0, 200, 38 * 100);
+		// The content height is fixed at 40 * 100 = 4000 px, whatever the number of visible rows.
+		// At 40 px per row that holds all 99 rows, and a short list still leaves empty space to
+		// scroll into.
+		Rect contentRect = new Rect(0, 0, 200, 40 * 100);
 		
 		if(showResPref) {
 			// The preferences panel sits at rStartX+226, which is the main panel's 224 px width
