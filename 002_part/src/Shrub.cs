@@ -42,14 +42,15 @@ public class Shrub : MonoBehaviour {
 	
 		if(berryCount == 0)
 		{
-			// The counter is never reset here or in Gather, so after the first regrowth a picked
-			// bush refills on the next frame.
+			// The counter is reset when the bush refills, so every regrowth after a pick takes
+			// the full time.
 			berryCounter += 1*Time.deltaTime;
 			
 			// At one unit per second this is 7200 seconds, two hours of game time.
 			if(berryCounter > 7200)
 			{
 				berryCount = 8;
+				berryCounter = 0;
 				// Hiding every renderer first keeps only one of the three models visible after
 				// ShowShrub.
 				HideShrub();
