@@ -57,7 +57,7 @@ public class TimeManager : MonoBehaviour {
 		// gives 16 to 57, and the loop below wraps it, so 40 becomes hour 16 of the next day.
 		nextAttackHour = hour + Random.Range(6,48); // wait a min to start
 		
-		while (nextAttackHour > 24) // account for new day
+		while (nextAttackHour >= 24) // account for new day
 		{
 			nextAttackHour -= 24;
 			nextAttackDay++;
@@ -67,7 +67,7 @@ public class TimeManager : MonoBehaviour {
 		nextMigrantDay = day;
 		nextMigrantHour = hour + Random.Range(10,48);
 		
-		while (nextMigrantHour > 24)
+		while (nextMigrantHour >= 24)
 		{
 			nextMigrantHour -= 24;
 			nextMigrantDay++;
@@ -293,7 +293,7 @@ public class TimeManager : MonoBehaviour {
 		// get next invasion time
 		nextAttackHour = hour + Random.Range(1, 48);
 		
-		while (nextAttackHour > 24) // account for new day
+		while (nextAttackHour >= 24) // account for new day
 		{
 			nextAttackHour -= 24;
 			nextAttackDay++;
@@ -307,7 +307,7 @@ public class TimeManager : MonoBehaviour {
 		{
 			// reschedule migration attempt
 			nextMigrantHour = hour + 1;
-			while (nextMigrantHour > 24)
+			while (nextMigrantHour >= 24)
 			{
 				nextMigrantHour -= 24;
 				nextMigrantDay++;
@@ -320,7 +320,7 @@ public class TimeManager : MonoBehaviour {
 		
 		// Migrants arrive 6 to 29 hours later.
 		nextMigrantHour = hour + Random.Range(6, 30); // randomize time next immigrant arrives
-		while (nextMigrantHour > 24) // account for new day
+		while (nextMigrantHour >= 24) // account for new day
 		{
 			nextMigrantHour -= 24;
 			nextMigrantDay++;
