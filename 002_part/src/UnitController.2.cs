@@ -461,7 +461,7 @@ public partial class UnitController : MonoBehaviour {
 			GainEXP(10);
 			workingDesignation = null;
 			//Lose weapon
-			if(weaponR.GetComponent<Equipment>().CheckForBreak()){
+			if((weaponR != null) && weaponR.GetComponent<Equipment>().CheckForBreak()){
 				if(preferences[16]){
 					GUIMgrObj.GetComponent<GUIManager>().AddTextLine(unitName + "'s " + weaponR.GetComponent<Equipment>().equipmentName + " has broken.", transform, true);
 				}
