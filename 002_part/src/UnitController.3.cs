@@ -15,7 +15,7 @@ public partial class UnitController : MonoBehaviour {
 		}
 		
 		
-		if (designationBlock < 0 || designationBlock > designMgrObj.GetComponent<DesignManager>().mineBlocks.Count) {
+		if (designationBlock < 0 || designationBlock >= designMgrObj.GetComponent<DesignManager>().mineBlocks.Count) {
 			StopAllWork();
 			Wait(0.5f);
 			return;
