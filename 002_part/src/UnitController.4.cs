@@ -536,6 +536,15 @@ public partial class UnitController : MonoBehaviour {
 				{
 					Vector3[] neighborArray = workingDesignation.GetComponent<BuildStructure>().GetWorkingPositions(transform);
 					
+					if(neighborArray == null)
+					{
+						StopAllWork();
+
+						Wait(2.0f);
+
+						return;
+					}
+
 					FindPath(neighborArray[0], neighborArray[1], false);
 				}
 				else
@@ -825,7 +834,7 @@ public partial class UnitController : MonoBehaviour {
 				// Tame animals and followers are skipped.
 				if(((col.transform.tag == "Chicken" && preferences[6]) || (col.transform.tag == "Boar" && preferences[7]) || (col.transform.tag == "Sheep" && preferences[41])))
 				{
-					if(profession == "Forager")
+					if(profession == "Forager" && !enemyInRange)
 					{
 						if(col.GetComponent<WildFauna>().domesticated || col.GetComponent<WildFauna>().unitToFollow != null)
 							continue;
@@ -872,7 +881,10 @@ public partial class UnitController : MonoBehaviour {
 								if(!chunkMgrObj.GetComponent<ChunkManager>().CheckLOS(currentChunk, currentPosition, animalPos[0], animalPos[1], false, dir))
 								{
 									Vector3[] pickArray = chunkMgrObj.GetComponent<ChunkManager>().Pick(new Vector3(transform.position.x+Random.Range(-0.8f, 0.8f), worldMgrObj.GetComponent<WorldManager>().topHeight, transform.position.z+Random.Range(-0.8f, 0.8f)), Vector3.down, false);
-									PathToClosestNeighbor(pickArray[0], pickArray[1], false);
+									if(!PathToClosestNeighbor(pickArray[0], pickArray[1], false))
+										return false;
+
+									StartWalking();
 
 									return true;
 								}
