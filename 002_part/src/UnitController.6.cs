@@ -535,6 +535,7 @@ public partial class UnitController : MonoBehaviour
 							workingPace = 0;
 							path.Clear();
 							Destroy(myLadder.gameObject);
+							return;
 						}
 					}
 					
