@@ -308,9 +308,9 @@ public partial class UnitController : MonoBehaviour {
 				Destroy (weaponL.gameObject);
 			}
 			if (item != null) {
-				// This test reads weaponL before it is replaced, and a held left weapon has
-				// already been destroyed above, so the prior weapon's name decides it.
-				if (profession == "Forager" && weaponR != null && weaponR.GetComponent<Equipment>().equipmentName == "Hunting Knife" && weaponL != null && weaponL.GetComponent<Equipment>().equipmentName.Contains("bow")) {
+				// This test reads the new item, since a held left weapon has already been
+				// destroyed above, so the incoming weapon's name decides it.
+				if (profession == "Forager" && weaponR != null && weaponR.GetComponent<Equipment>().equipmentName == "Hunting Knife" && item.GetComponent<Equipment>().equipmentName.Contains("bow")) {
 					Equip("weaponR", null);//Can't wield a knife AND a ranged weapon, so we check for that.
 				}
 
@@ -576,6 +576,7 @@ public partial class UnitController : MonoBehaviour {
 				 // keeping the heading, though the quaternion is not normalized here.
 				 transform.rotation = new Quaternion(0, transform.rotation.y, 0, transform.rotation.w);
 				Instantiate(bloodParticles, transform.position + new Vector3(0, 0.21f, 0), transform.rotation);//Blood on impact.
+				Die(false);
 			} else {							//Stops unit on impact with ground.
 				Sleep(3);
 				chunkAndBlock = chunkMgrObj.GetComponent<ChunkManager>().Pick(new Vector3(transform.position.x, worldMgrObj.GetComponent<WorldManager>().topHeight, transform.position.z), Vector3.down, false);
