@@ -394,7 +394,8 @@ public class WorldManager : MonoBehaviour
                         Time.timeScale = 0f;
                         GUIMgrObj.GetComponent<GUIManager>().saveError = "ChunkData: " + error;
                         GUIMgrObj.GetComponent<GUIManager>().escapeMenu = 8;
-                        System.IO.File.Copy("saves/" + settlementName + "/cdbackup.sav", "saves/" + settlementName + "/cd.sav", true);
+                        if (System.IO.File.Exists("saves/" + settlementName + "/cdbackup.sav"))
+                                System.IO.File.Copy("saves/" + settlementName + "/cdbackup.sav", "saves/" + settlementName + "/cd.sav", true);
                         System.IO.File.Delete("saves/" + settlementName + "/cdbackup.sav");
                 }
 
@@ -405,7 +406,8 @@ public class WorldManager : MonoBehaviour
                         Time.timeScale = 0f;
                         GUIMgrObj.GetComponent<GUIManager>().saveError = "UnitData: " + error;
                         GUIMgrObj.GetComponent<GUIManager>().escapeMenu = 8;
-                        System.IO.File.Copy("saves/" + settlementName + "/unbackup.sav", "saves/" + settlementName + "/un.sav", true);
+                        if (System.IO.File.Exists("saves/" + settlementName + "/unbackup.sav"))
+                                System.IO.File.Copy("saves/" + settlementName + "/unbackup.sav", "saves/" + settlementName + "/un.sav", true);
                         System.IO.File.Delete("saves/" + settlementName + "/unbackup.sav");
                 }
 
@@ -416,7 +418,8 @@ public class WorldManager : MonoBehaviour
                         Time.timeScale = 0f;
                         GUIMgrObj.GetComponent<GUIManager>().saveError = "ResourceData: " + error;
                         GUIMgrObj.GetComponent<GUIManager>().escapeMenu = 8;
-                        System.IO.File.Copy("saves/" + settlementName + "/rebackup.sav", "saves/" + settlementName + "/re.sav", true);
+                        if (System.IO.File.Exists("saves/" + settlementName + "/rebackup.sav"))
+                                System.IO.File.Copy("saves/" + settlementName + "/rebackup.sav", "saves/" + settlementName + "/re.sav", true);
                         System.IO.File.Delete("saves/" + settlementName + "/rebackup.sav");
                 }
 
@@ -427,7 +430,8 @@ public class WorldManager : MonoBehaviour
                         Time.timeScale = 0f;
                         GUIMgrObj.GetComponent<GUIManager>().saveError = "TerrainData: " + error;
                         GUIMgrObj.GetComponent<GUIManager>().escapeMenu = 8;
-                        System.IO.File.Copy("saves/" + settlementName + "/trbackup.sav", "saves/" + settlementName + "/tr.sav", true);
+                        if (System.IO.File.Exists("saves/" + settlementName + "/trbackup.sav"))
+                                System.IO.File.Copy("saves/" + settlementName + "/trbackup.sav", "saves/" + settlementName + "/tr.sav", true);
                         System.IO.File.Delete("saves/" + settlementName + "/trbackup.sav");
                 }
 
@@ -438,7 +442,8 @@ public class WorldManager : MonoBehaviour
                         Time.timeScale = 0f;
                         GUIMgrObj.GetComponent<GUIManager>().saveError = "DesignData: " + error;
                         GUIMgrObj.GetComponent<GUIManager>().escapeMenu = 8;
-                        System.IO.File.Copy("saves/" + settlementName + "/debackup.sav", "saves/" + settlementName + "/de.sav", true);
+                        if (System.IO.File.Exists("saves/" + settlementName + "/debackup.sav"))
+                                System.IO.File.Copy("saves/" + settlementName + "/debackup.sav", "saves/" + settlementName + "/de.sav", true);
                         System.IO.File.Delete("saves/" + settlementName + "/debackup.sav");
                 }
 
@@ -449,7 +454,8 @@ public class WorldManager : MonoBehaviour
                         Time.timeScale = 0f;
                         GUIMgrObj.GetComponent<GUIManager>().saveError = "CraftingData: " + error;
                         GUIMgrObj.GetComponent<GUIManager>().escapeMenu = 8;
-                        System.IO.File.Copy("saves/" + settlementName + "/crbackup.sav", "saves/" + settlementName + "/cr.sav", true);
+                        if (System.IO.File.Exists("saves/" + settlementName + "/crbackup.sav"))
+                                System.IO.File.Copy("saves/" + settlementName + "/crbackup.sav", "saves/" + settlementName + "/cr.sav", true);
                         System.IO.File.Delete("saves/" + settlementName + "/crbackup.sav");
                 }
 
@@ -460,7 +466,8 @@ public class WorldManager : MonoBehaviour
                         Time.timeScale = 0f;
                         GUIMgrObj.GetComponent<GUIManager>().saveError = "TimeData: " + error;
                         GUIMgrObj.GetComponent<GUIManager>().escapeMenu = 8;
-                        System.IO.File.Copy("saves/" + settlementName + "/tibackup.sav", "saves/" + settlementName + "/ti.sav", true);
+                        if (System.IO.File.Exists("saves/" + settlementName + "/tibackup.sav"))
+                                System.IO.File.Copy("saves/" + settlementName + "/tibackup.sav", "saves/" + settlementName + "/ti.sav", true);
                         System.IO.File.Delete("saves/" + settlementName + "/tibackup.sav");
                 }
 		
