@@ -271,6 +271,18 @@ public class UnitTests
 		Assert.Equal("Hunting Knife", unit.weaponR.GetComponent<Equipment>().equipmentName);
 		Assert.Null(unit.weaponL);
 		Assert.Equal(bows, Res.materials[65]);
+		Equip(1, "Short bow"); // nor the other way round: the knife goes back
+		Assert.Null(unit.weaponR);
+
+		// A bush regrows after two hours, and once picked waits the two hours again.
+		Shrub bush = s.terrainMgr.Get<TerrainObjectManager>().shrubObjects.Select(b => b.GetComponent<Shrub>()).First(b => !b.beingGathered);
+		bush.berryCount = 0;
+		bush.berryCounter = 7199.99f; // set directly
+		Play.Do("frames 2");
+		Assert.Equal(8, bush.berryCount);
+		bush.Gather(unit.transform);
+		Play.Do("frames 2");
+		Assert.Equal(0, bush.berryCount);
 	}
 
 	[Fact]

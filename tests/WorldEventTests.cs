@@ -181,6 +181,13 @@ public class WorldEventTests
 		Units.Migrate();
 		Assert.Equal(settlers, Host.SceneObjects.Count(o => o.tag == "ControllableUnit"));
 		Assert.Equal(6, Units.playerUnits.Count);
+
+		// With an enemy about, a migrant due at hour 23 is put off to midnight.
+		Raider("goblin", Campfire + new Vector3(0, 0, 10));
+		Clock.hour = 23;
+		Clock.nextMigrantDay = Clock.day;
+		Clock.PrepareMigration();
+		Assert.Equal(new[] { 0, Clock.day + 1 }, new[] { Clock.nextMigrantHour, Clock.nextMigrantDay });
 	}
 
 	[Fact]
