@@ -346,7 +346,7 @@ public partial class SceneBuilder
 		foreach (MonoBehaviour c in go.GetComponentsInChildren<MonoBehaviour>())
 		{
 			Art(c);
-			// Clip arrays are indexed up to 4 (UnitController.2.cs:490).
+			// Clip arrays are indexed up to 4 (UnitController.Work.cs:490).
 			foreach (FieldInfo fi in c.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance))
 				if (fi.FieldType == typeof(AudioClip[]) && ((AudioClip[])fi.GetValue(c)).Length == 0)
 					fi.SetValue(c, Clips(5));

@@ -123,7 +123,7 @@ public partial class SceneBuilder
 
 		um.GUIMgrObj = GM; um.worldMgrObj = W; um.chunkMgrObj = CM; um.terrainObjMgr = TO; um.designMgrObj = DM;
 		um.resourceMgrObj = RM; um.craftingMgrObj = CR; um.optionsMgrObj = OP; um.timeMgrObj = TM; um.controllerObj = CP;
-		// The marker a selected unit's walk target shows (UnitController.10.cs:352), hidden until then.
+		// The marker a selected unit's walk target shows (UnitController.ReEquipAndFindPath.cs:352), hidden until then.
 		GameObject dest = MeshObj("Destination");
 		dest.GetComponent<MeshRenderer>().enabled = false;
 		um.destination = dest.transform;
@@ -145,7 +145,7 @@ public partial class SceneBuilder
 		GameObject loading = Obj("Loading", GM);
 		loading.AddComponent<GUIText>();
 		gui.loadingObj = loading.transform;
-		// The top bar (GUIManager.3.cs:39) spans the three 24 px high buttons drawn at y 32: Design,
+		// The top bar (GUIManager.InGame.cs:39) spans the three 24 px high buttons drawn at y 32: Design,
 		// Structures and Resources, 240 wide and 16 apart (GUIManager.cs:262-267).
 		gui.topTotal = 3;
 		gui.topStartY = 32;

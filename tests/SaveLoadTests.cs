@@ -57,7 +57,7 @@ public class SaveLoadTests
 		Play.Do("key Escape");
 		string[] again = Files(name);
 		// The loader reads the marks of queued structures (-97) and of walking units' next cells
-		// (-99) as air (ChunkManager.cs:2699); they mark them again as they go. re.sav holds the
+		// (-99) as air (ChunkManager.cs:2698); they mark them again as they go. re.sav holds the
 		// food eaten on load, cr.sav the campfire's start block in SetStartPositions' form
 		// (BuildStructure.cs:392).
 		Func<string, string> unmarked = cd => cd.Replace((char)(97 + 128), (char)128).Replace((char)(99 + 128), (char)128);

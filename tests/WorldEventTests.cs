@@ -466,7 +466,7 @@ public class WorldEventTests
 		Enemy goblin = Raider("goblin", Campfire + new Vector3(6, 0, 0));
 		for (int i = 0; i < 100 && !music.attackMusic.Contains(player.clip); i++)
 		{
-			Units.EnemySpotted(goblin.transform); // a settler's sighting (UnitController.4.cs:739)
+			Units.EnemySpotted(goblin.transform); // a settler's sighting (UnitController.WorkSearch.cs:748)
 			Play.Do("frames 8"); // a playing track is not cut off
 		}
 		Assert.Contains(player.clip, music.attackMusic);
