@@ -194,7 +194,7 @@ public partial class SceneBuilder
 		Box(go, new Vector3(0, 0.1f, 0), new Vector3(0.2f, 0.2f, 0.2f), false);
 	}
 
-	// A structure and the children its tag's code finds (SCENE.md section 2, issue 13).
+	// A structure and the children its tag's code finds (SCENE.md section 2).
 	static void MakeStructure(GameObject go, string tag)
 	{
 		Transform t = go.transform;

@@ -1,4 +1,4 @@
-// Issue 8: designations and the settlers who carry them out (JOBS.md section 2, jobs 20-30 and 48-51):
+// Designations and the settlers who carry them out:
 // each designation drawn with the "Design" menu and mouse clicks on the world, as a player does, then
 // the settler whose work it is.
 using System;

@@ -1,4 +1,4 @@
-// Issue 7: the jobs of a game in play (JOBS.md section 2, jobs 9 to 19), by keys and clicks.
+// The jobs of a game in play, by keys and clicks.
 using System;
 using System.IO;
 using System.Linq;

@@ -1,4 +1,4 @@
-// Issue 6: a new settlement from the main menu to the first settlers at work (JOBS.md section 1).
+// A new settlement from the main menu to the first settlers at work.
 using System;
 using System.IO;
 using System.Linq;

@@ -1,4 +1,4 @@
-// Issue 3: the options class, its config file and its key checks.
+// The options class, its config file and its key checks.
 using System.IO;
 using Xunit;
 using UnityEngine;

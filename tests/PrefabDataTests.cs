@@ -1,4 +1,4 @@
-// Issue 5: start/prefabs.txt, read through the scene builder, fills every slot the code reads.
+// start/prefabs.txt, read through the scene builder, fills every slot the code reads.
 using System;
 using System.IO;
 using System.Linq;

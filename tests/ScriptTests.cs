@@ -1,4 +1,4 @@
-// Issues 13 and 2: the 001_part scripts Unity attached in the scene and prefabs, in the scene the
+// The 001_part scripts Unity attached in the scene and prefabs, in the scene the
 // start program builds (FPS, lightflicker, particleDestroy; TerrainGen3 in its own scene).
 using System;
 using System.Collections.Generic;

@@ -1,4 +1,4 @@
-// Issue 9: structures and crafting (JOBS.md section 2, jobs 31-39 and section D): placing a structure,
+// Structures and crafting: placing a structure,
 // its building by a crafter, the structure menus, the crafting window's queue and the crafters' work.
 using System;
 using System.Collections.Generic;

@@ -1,4 +1,4 @@
-// Issue 10: the settlers (JOBS.md section 2, jobs 40-47, 52-56 and 59): selecting one, its panel,
+// The settlers: selecting one, its panel,
 // move orders, and the work and needs that run without orders.
 using System;
 using System.Linq;
@@ -221,7 +221,7 @@ public class UnitTests
 		Until(() => unit.action != "walking", 10);
 		Assert.True(Vector3.Distance(start, unit.transform.position) > 0.5f);
 
-		// A ladder in the stores, set directly (crafting one is the carpenter's work, issue 9).
+		// A ladder in the stores, set directly (crafting one is the carpenter's work).
 		Res.materials[112] = 1;
 		Equip(1, "Ladder");
 		Assert.Equal("Ladder", unit.weaponL.GetComponent<Equipment>().equipmentName);

@@ -1,4 +1,4 @@
-// Issue 11: the world's own events (JOBS.md section 2, jobs 58-70): the clock, migrants, merchants and
+// The world's own events: the clock, migrants, merchants and
 // the trader, raids and melee, archery and training, the ballista, water, music and game over.
 using System;
 using System.Collections.Generic;
