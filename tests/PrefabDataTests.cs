@@ -11,7 +11,7 @@ public class PrefabDataTests
 	// `resourceObjects[N]`, `materials[N]`, `AddResource(N, ...)`, `ReduceResource(N, ...)`,
 	// `resourceIndex == N` (the Random.Range draws 61-64 and 68-86 fall inside; 79 is drawn but never read).
 	const string Used = "0-3 5-13 15 17-18 20 24-28 30-41 43-52 59-78 80-111 113-114 116 120 124-125";
-	// Of those, the items units equip: GUIManager.Equipment.cs's equipment lists, UnitController.9/.10's tools.
+	// Of those, the items units equip: GUIManager.Equipment.cs's equipment lists, UnitController.NudgeAndEquipOptimal/.ReEquipAndFindPath's tools.
 	const string Equipped = "59-78 80-111 113-114 125";
 	// Block codes in the world and its saves (ChunkManager.cs:440-540, 2687-2716).
 	const string Blocks = "0-56 62-64";
