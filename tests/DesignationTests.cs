@@ -421,6 +421,12 @@ public class DesignationTests
 		Designate(high, low, "Build", "Wood Logs");
 		Assert.Equal(1000, Design.buildBlocks.Count);
 		Assert.Equal(1000 * 20, Design.buildObject.GetComponent<MeshFilter>().sharedMesh.vertices.Length);
+
+		// The camera at the world's edge: a mouse past it picks nothing, and a click there starts the drag
+		// from the last cell picked.
+		Play.Do("click \"Design\"", "click \"Dig / Mine\"");
+		Assert.Empty(Play.Errors("mouse 640 360", "down LeftShift", "hold W 200", "up LeftShift", "mouse 640 100", "click 640 100", "mouse 640 80"));
+		Assert.True(Player.designing && Player.selecting);
 	}
 
 	// Right click, the section buttons, "Design" and the cancel key each step back out of designing.

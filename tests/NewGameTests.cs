@@ -238,4 +238,20 @@ public class NewGameTests
 		Play.Do("seconds 160");
 		Assert.True(Play.Shows("Day 1,   Late Morning"));
 	}
+
+	[Fact]
+	public void AtTheWorldsEdgeNoSettlingPointIsTaken()
+	{
+		Play.Scene();
+		ToWorldMap("Small");
+		Play.Do("click 640 360", "click \"Confirm\"", "click \"Settle Here\"", "mouse 640 500");
+		StartSelector sel = Selector();
+		Assert.True(sel.goodPosition);
+		// The camera taken to the north edge: a mouse past the edge picks nothing. On the last columns the
+		// sampled columns beside them lie off the world, so the spot is bad and a click there does nothing.
+		Assert.Empty(Play.Errors("down LeftShift", "hold W 200", "up LeftShift", "mouse 640 550", "click 640 550"));
+		Assert.True(sel.transform.position.z > 25.1f);
+		Assert.False(sel.goodPosition);
+		Assert.True(Play.Shows("Select Settling Point"));
+	}
 }

@@ -44,6 +44,17 @@ public static class Play
 			Program.Do(line);
 	}
 
+	// Runs start-program commands and returns the uncaught exceptions that the host reported meanwhile.
+	public static string Errors(params string[] lines)
+	{
+		TextWriter console = Console.Error;
+		var errors = new StringWriter();
+		Console.SetError(errors);
+		try { Do(lines); }
+		finally { Console.SetError(console); }
+		return errors.ToString();
+	}
+
 	// The texts of the controls of the last GUI pass.
 	public static string[] Screen() => Host.Controls.Select(c => c.Text).ToArray();
 

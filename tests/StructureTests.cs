@@ -309,7 +309,12 @@ public class StructureTests
 		Assert.True(Play.Shows("Crafting Queue, Position 1"));
 		Play.Do("click \"Move Down\"");
 		Assert.Equal(new[] { "Stone Block 4 x26 grey", "Cloth grey", "Fence grey" }, Rows());
+		// A run moved down to the end of the queue stays there.
 		ClickRow(0);
+		Play.Do("click \"Move Down\"", "click \"Move Down\"");
+		Assert.Empty(Play.Errors("click \"Move Down\""));
+		Assert.Equal(new[] { "Cloth grey", "Fence grey", "Stone Block 4 x26 grey" }, Rows());
+		ClickRow(2);
 		Play.Do("click \"Remove from Queue\"");
 		Assert.Equal(new[] { "Cloth grey", "Fence grey" }, Rows());
 		Assert.Equal(2, Crafting.craftingQue.Count);

@@ -236,6 +236,10 @@ public class UnitTests
 		Play.Do("key Delete");
 		Until(() => unit.action != "walking" && unit.action != "placingLadder" && unit.action != "removingLadder", 30);
 		Assert.True(unit.transform.position.y > top.y && Mathf.Abs(unit.transform.position.x - top.x) < 0.35f && Mathf.Abs(unit.transform.position.z - top.z) < 0.35f);
+
+		// With the camera at the world's edge, a right click past it sends the settler nowhere.
+		Assert.Empty(Play.Errors("down LeftShift", "hold W 200", "up LeftShift", "click 640 100 right"));
+		Assert.NotEqual("walking", unit.action);
 	}
 
 	[Fact]

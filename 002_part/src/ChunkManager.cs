@@ -141,7 +141,7 @@ public class ChunkManager : MonoBehaviour {
 		
 		int tmpType = 0;
 		
-		// The loop ends only on a hit, so the ray must meet something solid inside the grid.
+		// The loop ends on a hit. A ray that leaves the grid first returns null: nothing is picked.
 		while (true) {			
 			
 			// First, find the chunk the block will be in
@@ -169,6 +169,7 @@ public class ChunkManager : MonoBehaviour {
 			
 			} catch {
 				Debug.Log(chunk_x + "  " + chunk_y + "  " + chunk_z);
+				return null;
 			}
 			
 			tmpType = chunkArray[chunk_x, chunk_y, chunk_z].blockType[(int)block_x, (int)block_y, (int)block_z];

@@ -348,6 +348,10 @@ public class ControlPlayer : MonoBehaviour {
 		} else {
 			returns = chunkMgrObj.GetComponent<ChunkManager>().Pick(Camera.transform.position, Camera.camera.ScreenPointToRay(Input.mousePosition).direction, true);
 		}
+		// A ray that leaves the world picks nothing, and the box stays where it was.
+		if(returns == null){
+			return;
+		}
 		selectedChunk = returns[0];
 		Vector3 ps = new Vector3(returns[1].x, returns[1].y, returns[1].z);
 		
@@ -470,6 +474,9 @@ public class ControlPlayer : MonoBehaviour {
 			}
 		} else {
 			returns = chunkMgrObj.GetComponent<ChunkManager>().Pick(Camera.transform.position, Camera.camera.ScreenPointToRay(Input.mousePosition).direction, true);
+		}
+		if(returns == null){
+			return;
 		}
 		
 		Vector3 pickedChunk = returns[0];
@@ -938,6 +945,9 @@ public class ControlPlayer : MonoBehaviour {
 			}
 		} else {
 			returns = chunkMgrObj.GetComponent<ChunkManager>().Pick(Camera.transform.position, Camera.camera.ScreenPointToRay(Input.mousePosition).direction, true);
+		}
+		if(returns == null){
+			return;
 		}
 		selectedChunk = returns[0];
 		Vector3 ps = new Vector3(returns[1].x, returns[1].y, returns[1].z);

@@ -841,17 +841,18 @@ public partial class GUIManager : MonoBehaviour
 		            }
 		        }
 		        // Before moving down, the selection is moved to the last entry of its run. The run
-		        // is then moved as a block, or only that entry when Left Shift is held.
+		        // is then moved as a block, or only that entry when Left Shift is held. A run that
+		        // already ends the queue stays where it is.
 		        if (GUI.Button(new Rect(rect6.xMin + 32f, rect6.yMin + 70f, rect6.width - 64, 24), "Move Down", buttonStyle))
 		        {
 		            if (queuePosIndex < craftMgrObj.GetComponent<CraftingManager>().craftingQue.Count - 1)
 		            {
-		                while (craftMgrObj.GetComponent<CraftingManager>().craftingQue[queuePosIndex] == craftMgrObj.GetComponent<CraftingManager>().craftingQue[queuePosIndex + 1])
+		                while (queuePosIndex < craftMgrObj.GetComponent<CraftingManager>().craftingQue.Count - 1 && craftMgrObj.GetComponent<CraftingManager>().craftingQue[queuePosIndex] == craftMgrObj.GetComponent<CraftingManager>().craftingQue[queuePosIndex + 1])
 		                {
 		                    queuePosIndex++;
 		                }
 		                Transform temp = null;
-		                if (!Input.GetKey(KeyCode.LeftShift))
+		                if (queuePosIndex < craftMgrObj.GetComponent<CraftingManager>().craftingQue.Count - 1 && !Input.GetKey(KeyCode.LeftShift))
 		                {
 		                	bool moving = false;
 		                	while (!moving)
@@ -930,7 +931,7 @@ public partial class GUIManager : MonoBehaviour
 		                    
 		                    craftMgrObj.GetComponent<CraftingManager>().FixWorkerIndexes();
 		                }
-		                else
+		                else if (queuePosIndex < craftMgrObj.GetComponent<CraftingManager>().craftingQue.Count - 1)
 		                {
 		                    // With Left Shift held, only the selected entry moves down one place,
 		                    // and both lists are kept in step.

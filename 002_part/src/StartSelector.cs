@@ -74,6 +74,10 @@ public class StartSelector : MonoBehaviour {
 			
 			
 			
+			if(vects == null)
+			{
+				return;
+			}
 			
 			transform.position = (chunkMgrObj as Transform).GetComponent<ChunkManager>().GetWorldPosition(vects[0],vects[1]);
 			
@@ -89,6 +93,13 @@ public class StartSelector : MonoBehaviour {
 				{
 			vects = ((chunkMgrObj as Transform).GetComponent<ChunkManager>().Pick(new Vector3(transform.position.x + i*voxelSize, (worldMgrObj as Transform).GetComponent<WorldManager>().topHeight, transform.position.z + j*voxelSize), 
 							Vector3.down, false));
+			
+			// A column beyond the world's edge makes the area bad.
+			if(vects == null)
+			{
+				good = false;
+				continue;
+			}
 							
 			heights[i + 2, j + 2] = (int)vects[0].y;
 			

@@ -281,6 +281,9 @@ public partial class UnitController : MonoBehaviour {
 			Vector3 dir = hit.point - Camera.transform.position;
 			dir = dir.normalized;
 			Vector3[] pickedBlock = chunkMgrObj.GetComponent<ChunkManager>().Pick(hit.point, dir, true);
+			if (pickedBlock == null) {
+				return false;
+			}
 			int walk = chunkMgrObj.GetComponent<ChunkManager>().WalkableBlock(pickedBlock[0], pickedBlock[1] + pickedBlock[2], Vector3.zero, false, false, false);
 			if (walk != 0) {
 				return false;
@@ -309,6 +312,9 @@ public partial class UnitController : MonoBehaviour {
 		}
 		else {
 			Vector3[] centerPicked = chunkMgrObj.GetComponent<ChunkManager>().Pick(Camera.transform.position, Camera.camera.ScreenPointToRay(Input.mousePosition).direction, true);
+			if (centerPicked == null) {
+				return false;
+			}
 			int walk = chunkMgrObj.GetComponent<ChunkManager>().WalkableBlock(centerPicked[0], centerPicked[1] + centerPicked[2], Vector3.zero, false, false, false);
 			if (walk != 0) {
 				return false;
