@@ -242,7 +242,7 @@ public class NewGameTests
 	[Fact]
 	public void AtTheWorldsEdgeNoSettlingPointIsTaken()
 	{
-		Play.Scene();
+		SceneBuilder s = Play.Scene();
 		ToWorldMap("Small");
 		Play.Do("click 640 360", "click \"Confirm\"", "click \"Settle Here\"", "mouse 640 500");
 		StartSelector sel = Selector();
@@ -250,7 +250,7 @@ public class NewGameTests
 		// The camera taken to the north edge: a mouse past the edge picks nothing. On the last columns the
 		// sampled columns beside them lie off the world, so the spot is bad and a click there does nothing.
 		Assert.Empty(Play.Errors("down LeftShift", "hold W 200", "up LeftShift", "mouse 640 550", "click 640 550"));
-		Assert.True(sel.transform.position.z > 25.1f);
+		Assert.True(sel.transform.position.z > s.world.Get<WorldManager>().GetEdgePosition() - 2 * 0.2f);
 		Assert.False(sel.goodPosition);
 		Assert.True(Play.Shows("Select Settling Point"));
 	}
